@@ -1,0 +1,23 @@
+namespace DomeCameraUnitLib
+{
+    /// <summary>
+    /// CreateDomeCamera returns the camera object for the given camera ID; CheckConnection probes
+    /// the link.
+    /// </summary>
+    [global::System.Runtime.InteropServices.TypeIdentifierAttribute()]
+    [global::System.Runtime.InteropServices.GuidAttribute("EF41FAFD-72C9-43A6-B1E9-3F776E27117C")]
+    [global::System.Runtime.InteropServices.ComImportAttribute()]
+    public interface IDomeCameraManager
+    {
+        /// <summary>
+        /// The second argument keeps its generated name as it stands; its meaning is not given
+        /// here.
+        /// </summary>
+        [global::System.Runtime.InteropServices.DispIdAttribute(1)]
+        [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.Interface)]
+        DomeCameraUnitLib.Camera CreateDomeCamera([global::System.Runtime.InteropServices.InAttribute()] uint i_dwCameraID, [global::System.Runtime.InteropServices.InAttribute()] int __MIDL__IDomeCameraManager0000);
+        
+        [global::System.Runtime.InteropServices.DispIdAttribute(3)]
+        void CheckConnection();
+    }
+}

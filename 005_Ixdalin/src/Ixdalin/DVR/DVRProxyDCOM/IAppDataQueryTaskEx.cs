@@ -1,0 +1,23 @@
+namespace Ixdalin.DVR.DVRProxyDCOM
+{
+    using Ixdalin.VideoSDKs.DVR.DVRProxy.Playback;
+    using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
+
+    //----------------------------------------------------------------------------
+
+    public interface IAppDataQueryTaskEx
+    {
+        void Cancel();
+
+        /// <summary>
+        /// Progress and hitCount come out together in one call, so they describe the same moment of
+        /// the search.
+        /// </summary>
+        void GetStatus(out TaskStatus status, out int progress, out int hitCount);
+
+        /// <summary>
+        /// The hit range is given by index; hitCount from GetStatus gives the bound.
+        /// </summary>
+        AppDataQueryHit[] GetHits(int from, int to);
+    }
+}

@@ -1,0 +1,40 @@
+using System;
+using System.ServiceModel;
+
+namespace Ixdalin.VideoSDKs.DVR.DVRService.ServiceContracts
+{
+    /// <summary>
+    /// A service faulty exception which is thrown by the configuration service
+    /// </summary>
+    [Serializable]
+    public class ConfigurationServiceFaultException : FaultException
+    {
+        /// <summary>
+        /// default constructor
+        /// </summary>
+        public ConfigurationServiceFaultException()
+        {
+            // intentionally left blank
+        }
+
+        /// <summary>
+        /// constructor with fault reason
+        /// </summary>
+        /// <param name="reason">Fault reason</param>
+        public ConfigurationServiceFaultException(FaultReason reason) :
+            base(reason)
+        {
+            // intentionally left blank
+        }
+
+        /// <summary>
+        /// constructor with a found string
+        /// </summary>
+        /// <param name="reason">fault reason explained in a string</param>
+        public ConfigurationServiceFaultException(string reason) :
+            base(reason)
+        {
+            // intentionally left blank
+        }
+    }
+}
