@@ -34,7 +34,9 @@ namespace Ixdalin.PelvaBex.Server
 
 			Package = 0,
 
-			Upgrade = 1 }
+			Upgrade = 1,
+
+			Extended = 2 }
 
         ;
 

@@ -9,8 +9,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 
 using log4net;
 
-using Ixdalin.PelvaBex.TokenProvider;
-
 
 namespace Ixdalin.PelvaBex.Server
 {
@@ -397,8 +395,8 @@ namespace Ixdalin.PelvaBex.Server
                         //evaluate activation
                         ActivationInfo.ActivationState activationState
                             = activationKeyIsValid && !duplicateState
-                            ? ActivationInfo.ActivationState.Activated
-                            : ActivationInfo.ActivationState.UnKeyed;
+                            ? ActivationInfo.ActivationState.KeyMatching
+                            : ActivationInfo.ActivationState.KeyMismatch;
 
                         long expiration = Math.Abs(finalExpiry);
                         long expiry = type == ActivationInfo.LicenseType.Upgrade ? 0 : Math.Abs(finalExpiry);

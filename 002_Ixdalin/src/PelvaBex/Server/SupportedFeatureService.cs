@@ -175,7 +175,7 @@ namespace Ixdalin.PelvaBex.Server
                 // returns an empty list.
                 if ((1 == type) && (ActivationInfo.LicenseType.Upgrade == licArr.LicType) ||
                     (2 == type) && (ActivationInfo.LicenseType.Extended == licArr.LicType) ||
-                    (0 == type) && (ActivationInfo.LicenseType.Base == licArr.LicType))
+                    (0 == type) && (ActivationInfo.LicenseType.Package == licArr.LicType))
                 {
                     LicenseStatus LicStat = new LicenseStatus();
                     LicStat.licenseName = licArr.licenseName;
@@ -236,7 +236,7 @@ namespace Ixdalin.PelvaBex.Server
 
             foreach (ActivationInfo lic in licStat)
             {
-                if (lic.LicType == ActivationInfo.LicenseType.Base &&
+                if (lic.LicType == ActivationInfo.LicenseType.Package &&
                     lic.ActiState == ActivationInfo.ActivationState.KeyMatching)
                 {
                     //if time criteria not properly verified then skip.

@@ -292,7 +292,7 @@ namespace Ixdalin.PelvaBex.Server
                 }
                 else
                 {
-                    var systemToken = Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("54BBD7AE-9F80-4186-9894-70EF1DBC63DE")));
+                    var systemToken = ComClassFactory.CreateInstance(new Guid("54BBD7AE-9F80-4186-9894-70EF1DBC63DE"));
                     var ctoken = (ISystemToken)systemToken;
                     this.token_cache[token_ver] =  ctoken.CalculateToken((ushort)(token_ver));
                 }
