@@ -1,5 +1,6 @@
 using System.ServiceModel;
 using System;
+using System.Runtime.Serialization;
 
 namespace Ixdalin.VideoSDKs.DVR.DVRService.DataContracts
 {
@@ -21,6 +22,22 @@ namespace Ixdalin.VideoSDKs.DVR.DVRService.DataContracts
         public AccessDeniedException(string reason)
             : base(reason)
         {
+        }
+
+        /// <summary>
+        /// Serialization constructor; only the reason text travels (see GetObjectData).
+        /// </summary>
+        protected AccessDeniedException(SerializationInfo info, StreamingContext context)
+            : base(info.GetString("Reason"))
+        {
+        }
+
+        /// <summary>
+        /// Writes the reason text only; the FaultException base is not serialized.
+        /// </summary>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("Reason", Message);
         }
     }
 }

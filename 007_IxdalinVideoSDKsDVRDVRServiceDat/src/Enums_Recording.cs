@@ -5,7 +5,8 @@ namespace Ixdalin.VideoSDKs.DVR.DVRService.DataContracts
 		Video,
 		Audio,
 		AppData,
-		Alarms
+		Alarms,
+		None
 	}
 
 	/// <summary>
@@ -33,6 +34,7 @@ namespace Ixdalin.VideoSDKs.DVR.DVRService.DataContracts
 	{
 		None,
 		MotionPlus,
-		IVMD
+		IVMD,
+		ChangedCells
 	}
 }

@@ -9,6 +9,7 @@ namespace Ixdalin.VideoSDKs.DVR.DVRService.DataContracts
 		Pending,
 		Cancelled,
 		Completed,
-		Error
+		Error,
+		InvalidArgument
 	}
 }

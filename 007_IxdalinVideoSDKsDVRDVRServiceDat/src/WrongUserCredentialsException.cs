@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.ServiceModel;
 
 namespace Ixdalin.VideoSDKs.DVR.DVRService.DataContracts
@@ -24,6 +25,22 @@ namespace Ixdalin.VideoSDKs.DVR.DVRService.DataContracts
 		public WrongUserCredentialsException(string reason)
 			: base(reason)
 		{
+		}
+
+		/// <summary>
+		/// Serialization constructor; only the reason text travels (see GetObjectData).
+		/// </summary>
+		protected WrongUserCredentialsException(SerializationInfo info, StreamingContext context)
+			: base(info.GetString("Reason"))
+		{
+		}
+
+		/// <summary>
+		/// Writes the reason text only; the FaultException base is not serialized.
+		/// </summary>
+		public override void GetObjectData(SerializationInfo info, StreamingContext context)
+		{
+			info.AddValue("Reason", Message);
 		}
 	}
 }

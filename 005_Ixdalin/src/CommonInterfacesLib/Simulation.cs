@@ -137,6 +137,16 @@ namespace CommonInterfacesLib
     }
 
     /// <summary>
+    /// Coclass interface of the audio info objects in a status array; it adds nothing to
+    /// IAudioInfo.
+    /// </summary>
+    [ComImportAttribute()]
+    [GuidAttribute("3728C883-42FE-4BC5-B56C-A2492A45510E")]
+    public interface AudioInfo : IAudioInfo
+    {
+    }
+
+    /// <summary>
     /// IUnknown-only interface with no DispIds; member order alone fixes the vtable slots.
     /// </summary>
     [ComImportAttribute()]
@@ -265,6 +275,16 @@ namespace CommonInterfacesLib
 
         [DispId(5)]
         ulong TimeStamp { get; }
+    }
+
+    /// <summary>
+    /// Coclass interface of the input info objects in a status array; IInputInfo2 is reached by
+    /// a cast.
+    /// </summary>
+    [ComImportAttribute()]
+    [GuidAttribute("33444FB3-B5D8-4124-A59B-DC7284AFBEDE")]
+    public interface InputInfo : IInputInfo
+    {
     }
 
     [ComImportAttribute()]

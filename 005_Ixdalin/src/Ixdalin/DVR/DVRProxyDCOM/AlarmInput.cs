@@ -4,6 +4,7 @@ using System.Threading;
 using Ixdalin.VideoSDKs.DVR.DVRProxy.Core;
 using Ixdalin.VideoSDKs.DVR.DVRProxy.Live;
 using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
+using AlarmInputStatus = Ixdalin.VideoSDKs.DVR.DVRProxy.Live.AlarmInputStatus;
 
 using CommonInterfacesLib;
 

@@ -13,6 +13,11 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         private String name;
         private String value;
 
+        // Used when a field is created through the CLSID lookup; Name and Value are set after.
+        public AppDataField()
+        {
+        }
+
         internal AppDataField(String name, String value)
         {
             this.name = name;

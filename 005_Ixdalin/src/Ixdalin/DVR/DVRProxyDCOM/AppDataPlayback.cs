@@ -114,12 +114,12 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 
                 if (fields != null)
                 {
-                    appDataRecord.AppDataFields = new List<AppDataField>();
+                    appDataRecord.AppDataFields = new List<Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.AppDataField>();
 
                     int rows = fields.GetLength(0); // Row count...
                     for (int row = 0; row < rows; row++)
                     {
-                        AppDataField field = new AppDataField();
+                        Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.AppDataField field = new Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.AppDataField();
                         // Column 0 holds the field name and column 1 its value.
                         field.Name = (string)fields[row, 0];
                         field.Value = (string)fields[row, 1];

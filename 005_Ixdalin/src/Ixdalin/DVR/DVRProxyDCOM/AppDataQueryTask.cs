@@ -90,7 +90,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                 {
                     DateTime fromTime = Converter.Convert(hit.StartTime);
                     DateTime toTime = Converter.Convert(hit.EndTime);
-                    object[,] fields = hit.Fields;
+                    object[,] fields = (object[,])hit.Fields;
 
                     int itemCount = fields.GetLength(0);
                     AppDataField[] names = new AppDataField[itemCount];
@@ -145,7 +145,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                     appDataQueryHit.From = Converter.Convert(hit.StartTime);
                     appDataQueryHit.To = Converter.Convert(hit.EndTime);
 
-                    object[,] fields = hit.Fields;
+                    object[,] fields = (object[,])hit.Fields;
                     int itemCount = fields.GetLength(0);
                     DataContracts.AppDataField[] appDataFields = new DataContracts.AppDataField[itemCount];
 

@@ -3,7 +3,6 @@ using DBServerLib;
 using Ixdalin.VideoSDKs.DVR.DVRProxy;
 using Ixdalin.VideoSDKs.DVR.DVRProxy.Playback;
 using Interop.DVRProxyInterfaces;
-using IEvent = Ixdalin.VideoSDKs.DVR.DVRProxy.IEvent;
 using EventType = Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.EventType;
 using System.ServiceModel;
 using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
@@ -170,7 +169,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         {
             // The item count is cast to ushort, so values above 65535 wrap around, for example
             // 65536 becomes 0.
-            return archive.GetTimeline(Converter.Convert(from), Converter.Convert(granularity), (ushort)ItemCount);
+            return Converter.ConvertTimeline<Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.TimelineItem>(archive.GetTimeline(Converter.Convert(from), Converter.Convert(granularity), (ushort)ItemCount));
         }
 
         public bool IsUserAuthorizedFor(RestrictedOperation operation)
@@ -311,7 +310,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// </summary>
         public Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.TimelineItem[] GetTimeLineInfo(DateTime from, Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.Granularity granularity, int itemCount)
         {
-            return archive.GetTimeline(Converter.Convert(from), Converter.Convert(granularity), (ushort)itemCount);
+            return Converter.ConvertTimeline<Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.TimelineItem>(archive.GetTimeline(Converter.Convert(from), Converter.Convert(granularity), (ushort)itemCount));
         }
 
         public bool GetNextEvent(EventType eventType, DateTime referenceTimestamp, out DateTime resultTimestamp)

@@ -68,7 +68,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 				{
 					foreach( CommonInterfacesLib.IArchiveInfoEx archiveInfo in archiveInfoList )
 					{
-						databaseInfo.PlaybackInfo.Add( Converter.Convert( dvrProxy.GuidMgr.GetGuid( archiveInfo.ID ), archiveInfo ) );
+						databaseInfo.PlaybackInfo.Add( Converter.Convert( dvrProxy.GuidMgr.GetGuid( archiveInfo.CameraID ), archiveInfo ) );
 					}
 				}
 
@@ -107,7 +107,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 				{
 					foreach( CommonInterfacesLib.IArchiveInfoEx archiveInfo in archiveInfoList )
 					{
-						if( pelvaBexId == archiveInfo.ID )
+						if( pelvaBexId == archiveInfo.CameraID )
 							return( Converter.Convert( videoInputId, archiveInfo ) );
 					}
 				}

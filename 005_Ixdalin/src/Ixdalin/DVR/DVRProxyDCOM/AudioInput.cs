@@ -2,6 +2,7 @@ using System;
 using Ixdalin.VideoSDKs.DVR.DVRProxy.Live;
 using JobServerLib;
 using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
+using AudioInputStatus = Ixdalin.VideoSDKs.DVR.DVRProxy.Live.AudioInputStatus;
 
 namespace Ixdalin.DVR.DVRProxyDCOM
 {

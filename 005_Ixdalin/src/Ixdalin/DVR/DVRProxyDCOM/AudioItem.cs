@@ -1,6 +1,8 @@
 using System;
 using Ixdalin.VideoSDKs.DVR.DVRProxy.DataContracts;
 using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
+using AudioComprType = Ixdalin.VideoSDKs.DVR.DVRProxy.DataContracts.AudioComprType;
+using AudioSampleType = Ixdalin.VideoSDKs.DVR.DVRProxy.DataContracts.AudioSampleType;
 using CommonInterfacesLib;
 
 namespace Ixdalin.DVR.DVRProxyDCOM

@@ -305,7 +305,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 
             ConnectionServerLib.csLogonEnum logonEnum = ConnectionServerLib.csLogonEnum.csLogonFailed;
             // The uri is passed as the server name, so the COM object is created on that machine.
-            Type type = Type.GetTypeFromProgID("ConnectionServer.ConnectionMgr", uri);
+            Type type = ComActivation.GetTypeFromProgID("ConnectionServer.ConnectionMgr", uri);
             if(type != null)
                 connectionMgr = (ConnectionServerLib.IConnectionMgr)Activator.CreateInstance(type);
 

@@ -18,11 +18,11 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             switch (Status)
             {
                 case enumInputStatus.InputStatusActive:
-                    return AlarmInputStatus.AlarmInputStatus_On;
+                    return AlarmInputStatus.On;
                 case enumInputStatus.InputStatusInactive:
-                    return AlarmInputStatus.AlarmInputStatus_Off;
+                    return AlarmInputStatus.Off;
                 case enumInputStatus.InputStatusError:
-                    return AlarmInputStatus.AlarmInputStatus_None;
+                    return AlarmInputStatus.None;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -32,11 +32,11 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         {
             switch (Status)
             {
-                case AlarmInputStatus.AlarmInputStatus_On:
+                case AlarmInputStatus.On:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.AlarmInputStatus.AlarmInputStatus_On;
-                case AlarmInputStatus.AlarmInputStatus_Off:
+                case AlarmInputStatus.Off:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.AlarmInputStatus.AlarmInputStatus_Off;
-                case AlarmInputStatus.AlarmInputStatus_None:
+                case AlarmInputStatus.None:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.AlarmInputStatus.AlarmInputStatus_None;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -48,11 +48,11 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             switch (Status)
             {
                 case enumInputStatus.InputStatusActive:
-                    return RelayStatus.RelayStatus_On;
+                    return RelayStatus.On;
                 case enumInputStatus.InputStatusInactive:
-                    return RelayStatus.RelayStatus_Off;
+                    return RelayStatus.Off;
                 case enumInputStatus.InputStatusError:
-                    return RelayStatus.RelayStatus_None;
+                    return RelayStatus.None;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -62,11 +62,11 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         {
             switch (Status)
             {
-                case RelayStatus.RelayStatus_On:
+                case RelayStatus.On:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.RelayStatus.RelayStatus_On;
-                case RelayStatus.RelayStatus_Off:
+                case RelayStatus.Off:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.RelayStatus.RelayStatus_Off;
-                case RelayStatus.RelayStatus_None:
+                case RelayStatus.None:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.RelayStatus.RelayStatus_None;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -81,9 +81,9 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             switch (Status)
             {
                 case enumAudioStatus.AudioStatus_OK:
-                    return AudioInputStatus.AudioInputStatus_OK;
+                    return AudioInputStatus.OK;
                 case enumAudioStatus.AudioStatus_Error:
-                    return AudioInputStatus.AudioInputStatus_None;
+                    return AudioInputStatus.None;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -93,9 +93,9 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         {
             switch (Status)
             {
-                case AudioInputStatus.AudioInputStatus_OK:
+                case AudioInputStatus.OK:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.AudioInputStatus.AudioInputStatus_OK;
-                case AudioInputStatus.AudioInputStatus_None:
+                case AudioInputStatus.None:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.AudioInputStatus.AudioInputStatus_None;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -133,23 +133,23 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             switch (Mode)
             {
                 case enumRecordingMode.RecordingMode_Alarm:
-                    return RecordingMode.RecordingMode_Alarm;
+                    return RecordingMode.Alarm;
                 case enumRecordingMode.RecordingMode_Continuous:
-                    return RecordingMode.RecordingMode_Continuous;
+                    return RecordingMode.Continuous;
                 case enumRecordingMode.RecordingMode_ContinuousAndPreAlarm:
-                    return RecordingMode.RecordingMode_ContinuousAndPreAlarm;
+                    return RecordingMode.ContinuousAndPreEvent;
                 case enumRecordingMode.RecordingMode_Motion:
-                    return RecordingMode.RecordingMode_Motion;
+                    return RecordingMode.Motion;
                 case enumRecordingMode.RecordingMode_PreAlarm:
-                    return RecordingMode.RecordingMode_PreAlarm;
+                    return RecordingMode.PreEvent;
                 case enumRecordingMode.RecordingMode_PreMotion:
                     // PreMotion has no counterpart of its own in this enum and is reported as
-                    // PreAlarm. The original value cannot be recovered from the result.
-                    return RecordingMode.RecordingMode_PreAlarm;
+                    // PreEvent. The original value cannot be recovered from the result.
+                    return RecordingMode.PreEvent;
                 case enumRecordingMode.RecordingMode_Manual:
-                    return RecordingMode.RecordingMode_Manual;
+                    return RecordingMode.Manual;
                 case enumRecordingMode.RecordingMode_None:
-                    return RecordingMode.RecordingMode_None;
+                    return RecordingMode.None;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -159,21 +159,19 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         {
             switch (Mode)
             {
-                case RecordingMode.RecordingMode_Alarm:
+                case RecordingMode.Alarm:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.RecordingMode.RecordingMode_Alarm;
-                case RecordingMode.RecordingMode_Continuous:
+                case RecordingMode.Continuous:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.RecordingMode.RecordingMode_Continuous;
-                case RecordingMode.RecordingMode_ContinuousAndPreAlarm:
-                    // The live layer calls these modes PreEvent. ContinuousAndPreAlarm and
-                    // PreAlarm map onto those names.
+                case RecordingMode.ContinuousAndPreEvent:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.RecordingMode.RecordingMode_ContinuousAndPreEvent;
-                case RecordingMode.RecordingMode_Motion:
+                case RecordingMode.Motion:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.RecordingMode.RecordingMode_Motion;
-                case RecordingMode.RecordingMode_PreAlarm:
+                case RecordingMode.PreEvent:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.RecordingMode.RecordingMode_PreEvent;
-                case RecordingMode.RecordingMode_Manual:
+                case RecordingMode.Manual:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.RecordingMode.RecordingMode_Manual;
-                case RecordingMode.RecordingMode_None:
+                case RecordingMode.None:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.RecordingMode.RecordingMode_None;
 
                 default:
@@ -194,11 +192,11 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             switch (Status)
             {
                 case tVideoSignalPresence.signal_present:
-                    return VideoInputSignalPresence.VideoInputSignalPresence_Present;
+                    return VideoInputSignalPresence.Present;
                 case tVideoSignalPresence.signal_not_present:
-                    return VideoInputSignalPresence.VideoInputSignalPresence_NotPresent;
+                    return VideoInputSignalPresence.NotPresent;
                 case tVideoSignalPresence.signal_unknown:
-                    return VideoInputSignalPresence.VideoInputSignalPresence_None;
+                    return VideoInputSignalPresence.None;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -208,11 +206,11 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         {
             switch (signalPresence)
             {
-                case VideoInputSignalPresence.VideoInputSignalPresence_Present:
+                case VideoInputSignalPresence.Present:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.VideoInputSignalPresence.VideoInputSignalPresence_Present;
-                case VideoInputSignalPresence.VideoInputSignalPresence_NotPresent:
+                case VideoInputSignalPresence.NotPresent:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.VideoInputSignalPresence.VideoInputSignalPresence_NotPresent;
-                case VideoInputSignalPresence.VideoInputSignalPresence_None:
+                case VideoInputSignalPresence.None:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.VideoInputSignalPresence.VideoInputSignalPresence_None;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -226,23 +224,23 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// </summary>
         public static VideoInputSignalQuality Convert(tVideoSignalQuality Quality)
         {
-            var signalQuality = VideoInputSignalQuality.VideoInputSignalQuality_OK;
+            var signalQuality = VideoInputSignalQuality.OK;
 
-            if (((int)Quality & (int)tVideoSignalQuality.QualityState_TooBright) > 0)
+            if (((int)Quality & (int)tVideoSignalQuality.signal_too_bright) > 0)
             {
-                signalQuality |= VideoInputSignalQuality.VideoInputSignalQuality_TooBright;
+                signalQuality |= VideoInputSignalQuality.TooBright;
             }
-            if (((int)Quality & (int)tVideoSignalQuality.QualityState_TooDark) > 0)
+            if (((int)Quality & (int)tVideoSignalQuality.signal_too_dark) > 0)
             {
-                signalQuality |= VideoInputSignalQuality.VideoInputSignalQuality_TooDark;
+                signalQuality |= VideoInputSignalQuality.TooDark;
             }
-            if (((int)Quality & (int)tVideoSignalQuality.QualityState_TooNoisy) > 0)
+            if (((int)Quality & (int)tVideoSignalQuality.signal_too_noisy) > 0)
             {
-                signalQuality |= VideoInputSignalQuality.VideoInputSignalQuality_TooNoisy;
+                signalQuality |= VideoInputSignalQuality.TooNoisy;
             }
-            if (((int)Quality & (int)tVideoSignalQuality.QualityState_TamperDetected) > 0)
+            if (((int)Quality & (int)tVideoSignalQuality.signal_tamper_detected) > 0)
             {
-                signalQuality |= VideoInputSignalQuality.VideoInputSignalQuality_TamperDetected;
+                signalQuality |= VideoInputSignalQuality.TamperDetected;
             }
             return signalQuality;
         }
@@ -255,19 +253,19 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         {
             var signalQuality = Ixdalin.VideoSDKs.DVR.DVRProxy.Live.VideoInputSignalQuality.VideoInputSignalQuality_OK;
 
-            if (((int)Quality & (int)VideoInputSignalQuality.VideoInputSignalQuality_TooBright) > 0)
+            if (((int)Quality & (int)VideoInputSignalQuality.TooBright) > 0)
             {
                 signalQuality |= Ixdalin.VideoSDKs.DVR.DVRProxy.Live.VideoInputSignalQuality.VideoInputSignalQuality_TooBright;
             }
-            if (((int)Quality & (int)VideoInputSignalQuality.VideoInputSignalQuality_TooDark) > 0)
+            if (((int)Quality & (int)VideoInputSignalQuality.TooDark) > 0)
             {
                 signalQuality |= Ixdalin.VideoSDKs.DVR.DVRProxy.Live.VideoInputSignalQuality.VideoInputSignalQuality_TooDark;
             }
-            if (((int)Quality & (int)VideoInputSignalQuality.VideoInputSignalQuality_TooNoisy) > 0)
+            if (((int)Quality & (int)VideoInputSignalQuality.TooNoisy) > 0)
             {
                 signalQuality |= Ixdalin.VideoSDKs.DVR.DVRProxy.Live.VideoInputSignalQuality.VideoInputSignalQuality_TooNoisy;
             }
-            if (((int)Quality & (int)VideoInputSignalQuality.VideoInputSignalQuality_TamperDetected) > 0)
+            if (((int)Quality & (int)VideoInputSignalQuality.TamperDetected) > 0)
             {
                 signalQuality |= Ixdalin.VideoSDKs.DVR.DVRProxy.Live.VideoInputSignalQuality.VideoInputSignalQuality_TamperDetected;
             }
@@ -285,22 +283,22 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             {
                 if (videoInfo.Motion == false)
                 {
-                    return MotionDetection.MotionDetection_NotDetected;
+                    return MotionDetection.NotDetected;
                 }
-                return MotionDetection.MotionDetection_Detected;
+                return MotionDetection.Detected;
             }
-            return MotionDetection.MotionDetection_NotSupported;
+            return MotionDetection.NotSupported;
         }
 
         public static Ixdalin.VideoSDKs.DVR.DVRProxy.Live.MotionDetection Convert(MotionDetection motionDetection)
         {
             switch (motionDetection)
             {
-                case MotionDetection.MotionDetection_Detected:
+                case MotionDetection.Detected:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.MotionDetection.MotionDetection_Detected;
-                case MotionDetection.MotionDetection_NotDetected:
+                case MotionDetection.NotDetected:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.MotionDetection.MotionDetection_NotDetected;
-                case MotionDetection.MotionDetection_NotSupported:
+                case MotionDetection.NotSupported:
                     return Ixdalin.VideoSDKs.DVR.DVRProxy.Live.MotionDetection.MotionDetection_NotSupported;
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -720,7 +718,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                     {
                         DimX = mdInfo.DimX,
                         DimY = mdInfo.DimY,
-                        DetectionType = VideoSDKs.DVR.DVRService.DataContracts.MotionDetectionType.Binary,
+                        DetectionType = VideoSDKs.DVR.DVRService.DataContracts.MotionDetectionType.ChangedCells,
                         MotionData = new byte[mdInfo.Size],
                     };
 
@@ -774,7 +772,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             switch (comprAlg)
             {
                 case CommonInterfacesLib.tAudioComprAlg.AudUncompr:
-                    return VideoSDKs.DVR.DVRService.DataContracts.AudioComprType.AudUncompr;
+                    return VideoSDKs.DVR.DVRService.DataContracts.AudioComprType.Uncompr;
                 case CommonInterfacesLib.tAudioComprAlg.G711a:
                     return VideoSDKs.DVR.DVRService.DataContracts.AudioComprType.G711a;
                 case CommonInterfacesLib.tAudioComprAlg.G711u:
@@ -849,26 +847,37 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             return null;
         }
 
+        /// <summary>
+        /// The timeline arrives as an array of integer flag sets; both TimelineItem enums use the
+        /// same bits. Null gives null.
+        /// </summary>
+        public static T[] ConvertTimeline<T>(object timeline)
+        {
+            if (timeline == null)
+                return null;
+            return ((Array)timeline).Cast<object>().Select(item => (T)Enum.ToObject(typeof(T), System.Convert.ToInt32(item))).ToArray();
+        }
+
         public static enumTimelineResolution Convert(VideoSDKs.DVR.DVRService.DataContracts.Granularity granularity)
         {
             switch (granularity)
             {
-                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.Granularity_Day:
+                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.Day:
                     return enumTimelineResolution.Timeline_Day;
 
-                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.Granularity_Hour:
+                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.Hour:
                     return enumTimelineResolution.Timeline_Hour;
 
-                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.Granularity_Minute:
+                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.Minute:
                     return enumTimelineResolution.Timeline_Minute;
 
-                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.Granularity_Second:
+                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.Second:
                     return enumTimelineResolution.Timeline_Second;
 
-                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.Granularity_TenMinutes:
+                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.TenMinutes:
                     return enumTimelineResolution.Timeline_10Minutes;
 
-                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.Granularity_TenSeconds:
+                case VideoSDKs.DVR.DVRService.DataContracts.Granularity.TenSeconds:
                     return enumTimelineResolution.Timeline_10Seconds;
 
                 default:
@@ -940,11 +949,11 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             switch (value)
             {
                 case enumDriveState.DriveDisabled:
-                    return VideoSDKs.DVR.DVRService.DataContracts.DriveState.DriveDisabled;
+                    return VideoSDKs.DVR.DVRService.DataContracts.DriveState.Disabled;
                 case enumDriveState.DriveNotUsed:
-                    return VideoSDKs.DVR.DVRService.DataContracts.DriveState.DriveNotUsed;
+                    return VideoSDKs.DVR.DVRService.DataContracts.DriveState.NotUsed;
                 case enumDriveState.DriveUsed:
-                    return VideoSDKs.DVR.DVRService.DataContracts.DriveState.DriveUsed;
+                    return VideoSDKs.DVR.DVRService.DataContracts.DriveState.Used;
 
                 default:
                     throw new ArgumentOutOfRangeException();
@@ -956,15 +965,15 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             switch (value)
             {
                 case enumDriveType.CDRomDrive:
-                    return VideoSDKs.DVR.DVRService.DataContracts.DriveType.CDRomDrive;
+                    return VideoSDKs.DVR.DVRService.DataContracts.DriveType.CDRom;
                 case enumDriveType.InvalidDrive:
-                    return VideoSDKs.DVR.DVRService.DataContracts.DriveType.InvalidDrive;
+                    return VideoSDKs.DVR.DVRService.DataContracts.DriveType.Invalid;
                 case enumDriveType.LocalDrive:
-                    return VideoSDKs.DVR.DVRService.DataContracts.DriveType.LocalDrive;
+                    return VideoSDKs.DVR.DVRService.DataContracts.DriveType.Local;
                 case enumDriveType.RemoteDrive:
-                    return VideoSDKs.DVR.DVRService.DataContracts.DriveType.RemoteDrive;
+                    return VideoSDKs.DVR.DVRService.DataContracts.DriveType.Remote;
                 case enumDriveType.RemovableDrive:
-                    return VideoSDKs.DVR.DVRService.DataContracts.DriveType.RemovableDrive;
+                    return VideoSDKs.DVR.DVRService.DataContracts.DriveType.Removable;
                 case enumDriveType.UNCPath:
                     return VideoSDKs.DVR.DVRService.DataContracts.DriveType.UNCPath;
 

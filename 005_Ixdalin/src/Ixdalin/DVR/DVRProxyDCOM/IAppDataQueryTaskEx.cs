@@ -2,6 +2,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 {
     using Ixdalin.VideoSDKs.DVR.DVRProxy.Playback;
     using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
+    using TaskStatus = Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.TaskStatus;
 
     //----------------------------------------------------------------------------
 
@@ -18,6 +19,6 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// <summary>
         /// The hit range is given by index; hitCount from GetStatus gives the bound.
         /// </summary>
-        AppDataQueryHit[] GetHits(int from, int to);
+        Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.AppDataQueryHit[] GetHits(int from, int to);
     }
 }

@@ -2,6 +2,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 {
     using Ixdalin.VideoSDKs.DVR.DVRProxy.Playback;
     using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
+    using TaskStatus = Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.TaskStatus;
 
     //----------------------------------------------------------------------------
 
@@ -17,6 +18,6 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// </summary>
         void GetStatus(out TaskStatus status, out int progress, out int hitCount);
 
-        MotionQueryHit[] GetHits(int from, int to);
+        Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.MotionQueryHit[] GetHits(int from, int to);
     }
 }

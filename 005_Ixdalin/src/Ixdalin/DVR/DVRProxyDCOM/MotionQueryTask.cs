@@ -5,6 +5,7 @@ using CommonInterfacesLib;
 using Ixdalin.VideoSDKs.DVR.DVRProxy.Playback;
 using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
 using Playback = Ixdalin.VideoSDKs.DVR.DVRProxy.Playback;
+using TaskStatus = Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.TaskStatus;
 
 namespace Ixdalin.DVR.DVRProxyDCOM
 {

@@ -2,6 +2,8 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 {
     using Ixdalin.VideoSDKs.DVR.DVRProxy.Live;
     using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
+    using Ixdalin.VideoSDKs.DVR.DVRProxy.Core;
+    using RelayStatus = Ixdalin.VideoSDKs.DVR.DVRProxy.Live.RelayStatus;
     using CommonInterfacesLib;
     using JobServerLib;
     using System;

@@ -24,7 +24,9 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                 // The shared archive for this id gets its VideoInput set to this device on every
                 // request.
                 Archive archive = (Archive) this.subDevice.DVRProxy.ArchiveMgr[this.subDevice.Id];
-                archive.VideoInput = (VideoInput) this.subDevice;
+                // A camera without an archive gives null.
+                if (archive != null)
+                    archive.VideoInput = (VideoInput) this.subDevice;
                 return archive;
             }
             return null;
@@ -32,7 +34,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 
         public bool IsServiceSupported(Guid iid)
         {
-            return ((iid == GuidMgr.ToGuid(typeof(IArchive))) && (this.subDevice.DeviceType == SubDeviceType.SUBDEVICE_TYPE_VIDEO_INPUT));
+            return ((iid == GuidMgr.ToGuid(typeof(IArchive))) && (this.subDevice.DeviceType == SubDeviceType.SubDeviceType_VideoInput));
         }
     }
 }

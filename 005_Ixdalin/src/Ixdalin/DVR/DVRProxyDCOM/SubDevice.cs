@@ -3,6 +3,7 @@ using System.Text;
 
 using Ixdalin.VideoSDKs.DVR.DVRProxy.Core;
 using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
+using SubDeviceType = Ixdalin.VideoSDKs.DVR.DVRProxy.Core.SubDeviceType;
 
 namespace Ixdalin.DVR.DVRProxyDCOM
 {

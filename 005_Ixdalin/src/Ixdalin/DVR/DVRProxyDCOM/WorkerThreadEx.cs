@@ -1,6 +1,7 @@
 namespace Ixdalin.DVR.DVRProxyDCOM
 {
     using System.Threading;
+    using ATMPOSComLib;
 
     //----------------------------------------------------------------------------
 

@@ -13,7 +13,8 @@ namespace Ixdalin.VideoSDKs.DVR.DVRProxy.Core
         ConnectionState_Connecting,
         ConnectionState_Connected,
         ConnectionState_LogonFailed,
-        ConnectionState_IncompatibleDevice
+        ConnectionState_IncompatibleDevice,
+        ConnectionState_Unknown
     }
 
     /// <summary>
