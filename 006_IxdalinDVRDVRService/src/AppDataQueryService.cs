@@ -3,8 +3,9 @@
 using System;
 using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
 using Ixdalin.VideoSDKs.DVR.DVRService.ServiceContracts;
-using Converter = Ixdalin.DVR.DVRService.DataContracts.Converter;
 using Ixdalin.DVR.DVRProxyDCOM;
+using AppDataField = Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.AppDataField;
+using AppDataQueryHit = Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.AppDataQueryHit;
 
 #endregion
 
@@ -86,7 +87,7 @@ namespace Ixdalin.DVR.DVRService
             this.videoInputId = videoInputId;
             Authenticate(userCredentials);
             Ixdalin.VideoSDKs.DVR.DVRProxy.Core.ISubDevice subDevice = DVR.Instance.GetSubDevice(videoInputId);
-            if (subDevice.DeviceType != Ixdalin.VideoSDKs.DVR.DVRProxy.Core.DeviceClasses.DeviceClass_VideoInput)
+            if (subDevice.DeviceType != Ixdalin.VideoSDKs.DVR.DVRProxy.Core.SubDeviceType.SubDeviceType_VideoInput)
             {
                 throw new FaultException<InvalidSubDeviceIdException>(new InvalidSubDeviceIdException());
             }

@@ -58,19 +58,19 @@ namespace Ixdalin.DVR.DVRService
             switch (comprType)
             {
                 case IxdalinDataContracts.VideoComprType.VideoComprType_Bmp:
-                    return ServiceDataContracts.VideoComprType.VideoComprType_Bmp;
+                    return ServiceDataContracts.VideoComprType.Bmp;
                 case IxdalinDataContracts.VideoComprType.VideoComprType_H264:
-                    return ServiceDataContracts.VideoComprType.VideoComprType_H264;
+                    return ServiceDataContracts.VideoComprType.H264;
                 case IxdalinDataContracts.VideoComprType.VideoComprType_Jpeg:
-                    return ServiceDataContracts.VideoComprType.VideoComprType_Jpeg;
+                    return ServiceDataContracts.VideoComprType.Jpeg;
                 case IxdalinDataContracts.VideoComprType.VideoComprType_Mpeg4:
-                    return ServiceDataContracts.VideoComprType.VideoComprType_Mpeg4;
+                    return ServiceDataContracts.VideoComprType.Mpeg4;
                 case IxdalinDataContracts.VideoComprType.VideoComprType_Mpeg4VCS:
-                    return ServiceDataContracts.VideoComprType.VideoComprType_Mpeg4VCS;
+                    return ServiceDataContracts.VideoComprType.Mpeg4VCS;
                 case IxdalinDataContracts.VideoComprType.VideoComprType_Raw:
-                    return ServiceDataContracts.VideoComprType.VideoComprType_Raw;
+                    return ServiceDataContracts.VideoComprType.Raw;
                 case IxdalinDataContracts.VideoComprType.VideoComprType_TamperRef_v10:
-                    return ServiceDataContracts.VideoComprType.VideoComprType_TamperRef_v10;
+                    return ServiceDataContracts.VideoComprType.TamperRef_v10;
                 default:
                     // An unlisted compression type faults the whole image conversion rather than
                     // sending an undefined value to the client.
@@ -87,11 +87,11 @@ namespace Ixdalin.DVR.DVRService
             switch (type)
             {
                 case IxdalinDataContracts.MotionInfoType.MotionInfoType_ChangedCells:
-                    return ServiceDataContracts.MotionDetectionType.MotionInfoType_ChangedCells;
+                    return ServiceDataContracts.MotionDetectionType.ChangedCells;
                 case IxdalinDataContracts.MotionInfoType.MotionInfoType_IVND:
-                    return ServiceDataContracts.MotionDetectionType.MotionInfoType_IVND;
+                    return ServiceDataContracts.MotionDetectionType.IVMD;
                 case IxdalinDataContracts.MotionInfoType.MotionInfoType_None:
-                    return ServiceDataContracts.MotionDetectionType.MotionInfoType_None;
+                    return ServiceDataContracts.MotionDetectionType.None;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -121,15 +121,15 @@ namespace Ixdalin.DVR.DVRService
             switch (type)
             {
                 case IxdalinDataContracts.AudioComprType.AudioComprType_AudUncompr:
-                    return ServiceDataContracts.AudioComprType.AudioComprType_AudUncompr;
+                    return ServiceDataContracts.AudioComprType.Uncompr;
                 case IxdalinDataContracts.AudioComprType.AudioComprType_G711a:
-                    return ServiceDataContracts.AudioComprType.AudioComprType_G711a;
+                    return ServiceDataContracts.AudioComprType.G711a;
                 case IxdalinDataContracts.AudioComprType.AudioComprType_G711u:
-                    return ServiceDataContracts.AudioComprType.AudioComprType_G711u;
+                    return ServiceDataContracts.AudioComprType.G711u;
                 case IxdalinDataContracts.AudioComprType.AudioComprType_G726_Grabber:
-                    return ServiceDataContracts.AudioComprType.AudioComprType_G726_Grabber;
+                    return ServiceDataContracts.AudioComprType.G726_Grabber;
                 case IxdalinDataContracts.AudioComprType.AudioComprType_G726_PC:
-                    return ServiceDataContracts.AudioComprType.AudioComprType_G726_PC;
+                    return ServiceDataContracts.AudioComprType.G726_PC;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -143,11 +143,11 @@ namespace Ixdalin.DVR.DVRService
             switch (type)
             {
                 case IxdalinDataContracts.AudioSampleType.AudioSampleType_K16b16m:
-                    return ServiceDataContracts.AudioSampleType.AudioSampleType_K16b16m;
+                    return ServiceDataContracts.AudioSampleType.K16b16m;
                 case IxdalinDataContracts.AudioSampleType.AudioSampleType_K8b16m:
-                    return ServiceDataContracts.AudioSampleType.AudioSampleType_K8b16m;
+                    return ServiceDataContracts.AudioSampleType.K8b16m;
                 case IxdalinDataContracts.AudioSampleType.AudioSampleType_K8b8m:
-                    return ServiceDataContracts.AudioSampleType.AudioSampleType_K8b8m;
+                    return ServiceDataContracts.AudioSampleType.K8b8m;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
@@ -162,22 +162,22 @@ namespace Ixdalin.DVR.DVRService
             switch (status)
             {
                 case Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.TaskStatus.TaskStatus_Cancelled:
-                    return ServiceDataContracts.TaskStatus.TaskStatus_Cancelled;
+                    return ServiceDataContracts.TaskStatus.Cancelled;
                 case Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.TaskStatus.TaskStatus_Completed:
-                    return ServiceDataContracts.TaskStatus.TaskStatus_Completed;
+                    return ServiceDataContracts.TaskStatus.Completed;
                 case Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.TaskStatus.TaskStatus_Error:
-                    return ServiceDataContracts.TaskStatus.TaskStatus_Error;
+                    return ServiceDataContracts.TaskStatus.Error;
                 case Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.TaskStatus.TaskStatus_None:
-                    return ServiceDataContracts.TaskStatus.TaskStatus_None;
+                    return ServiceDataContracts.TaskStatus.None;
                 case Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.TaskStatus.TaskStatus_Pending:
-                    return ServiceDataContracts.TaskStatus.TaskStatus_Pending;
+                    return ServiceDataContracts.TaskStatus.Pending;
                 default:
                     throw new ArgumentOutOfRangeException();
             }
         }
 
         /// <summary>
-        /// This is the only mapping with a fallback. Any unlisted record type becomes Rec_None
+        /// This is the only mapping with a fallback. Any unlisted record type becomes None
         /// instead of throwing.
         /// </summary>
         public static ServiceDataContracts.RecType Convert(Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.RecType type)
@@ -185,15 +185,15 @@ namespace Ixdalin.DVR.DVRService
             switch (type)
             {
                 case Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.RecType.RecType_Alarms:
-                    return ServiceDataContracts.RecType.RecType_Alarms;
+                    return ServiceDataContracts.RecType.Alarms;
                 case Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.RecType.RecType_AppData:
-                    return ServiceDataContracts.RecType.RecType_AppData;
+                    return ServiceDataContracts.RecType.AppData;
                 case Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.RecType.RecType_Audio:
-                    return ServiceDataContracts.RecType.RecType_Audio;
+                    return ServiceDataContracts.RecType.Audio;
                 case Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.RecType.RecType_Video:
-                    return ServiceDataContracts.RecType.RecType_Video;
+                    return ServiceDataContracts.RecType.Video;
                 default:
-                    return ServiceDataContracts.RecType.Rec_None;
+                    return ServiceDataContracts.RecType.None;
             }
         }
 
@@ -213,9 +213,9 @@ namespace Ixdalin.DVR.DVRService
                     ServiceDataContracts.AppDataField field = fields[i];
                     // Each field is a fresh COM object created from its CLSID, because the proxy
                     // interface cannot be constructed directly. Creation throws if that class is
-                    // not registered on the machine.
+                    // neither configured for the CLSID nor registered on the machine.
                     DVRProxyInterfaces.AppDataField appDataField =
-                        (DVRProxyInterfaces.AppDataField)Activator.CreateInstance(Type.GetTypeFromCLSID(new
+                        (DVRProxyInterfaces.AppDataField)Activator.CreateInstance(ComActivation.GetTypeFromCLSID(new
                             Guid("EDC04EA9-2E78-4B9E-B8FE-4894AA5DF8CE")));
                     appDataField.Name = field.Name;                    
                     appDataField.Value = field.Value;

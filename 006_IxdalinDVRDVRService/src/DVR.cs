@@ -4,6 +4,7 @@ using Ixdalin.DVR.DVRProxyDCOM;
 using Ixdalin.VideoSDKs.DVR.DVRProxy.Core;
 using Ixdalin.VideoSDKs.DVR.DVRProxy.Playback;
 using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
+using SubDeviceType = Ixdalin.VideoSDKs.DVR.DVRProxy.Core.SubDeviceType;
 
 namespace Ixdalin.DVR.DVRService
 {
@@ -174,7 +175,7 @@ namespace Ixdalin.DVR.DVRService
                 ISubDevice subDevice = GetSubDevice(videoInputId);
 
                 // Check the device type
-                if (subDevice.DeviceType != DeviceType.DeviceType_VideoInput)
+                if (subDevice.DeviceType != SubDeviceType.SubDeviceType_VideoInput)
                 {
                     throw new FaultException<InvalidSubDeviceIdException>(new InvalidSubDeviceIdException());
                 }

@@ -79,7 +79,7 @@ namespace Ixdalin.DVR.DVRService
 
                         // Either right is enough; live streaming rights are checked again when a
                         // stream is subscribed.
-                        if ((permission & UserPermissions.LiveVideo) > 0 || (permission & UserPermissions.PlaybackVideo) > 0)
+                        if ((permission & UserPermissions.LiveStreams) > 0 || (permission & UserPermissions.ImagePlayback) > 0)
                         {
                             subDevice = new LiveVideoStreamService(NotifyEvent, info, permission);
                         }
@@ -184,7 +184,7 @@ namespace Ixdalin.DVR.DVRService
                     {
                         // Only video inputs need the live streaming right here; audio inputs need
                         // no extra check.
-                        if (subDevice.SubDeviceInfo.DeviceType == Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.SubDeviceType.SubDeviceType_VideoInput)
+                        if (subDevice.SubDeviceInfo.DeviceType == Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.SubDeviceType.VideoInput)
                         {
                             if (!UserPermission.LiveStreamingAllowed(subDevice.SubDeviceInfo.Id))
                             {

@@ -1,6 +1,5 @@
 using System;
 using System.ServiceModel;
-using DVR.Service;
 using ServiceContracts = Ixdalin.VideoSDKs.DVR.DVRService.ServiceContracts;
 using DataContracts = Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
 

@@ -6,6 +6,8 @@ using Ixdalin.VideoSDKs.DVR.DVRProxy.Core;
 using Ixdalin.VideoSDKs.DVR.DVRProxy.Playback;
 using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
 using ServiceContracts = Ixdalin.VideoSDKs.DVR.DVRService.ServiceContracts;
+using MotionQueryHit = Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.MotionQueryHit;
+using SubDeviceType = Ixdalin.VideoSDKs.DVR.DVRProxy.Core.SubDeviceType;
 
 namespace Ixdalin.DVR.DVRService
 {
@@ -132,7 +134,7 @@ namespace Ixdalin.DVR.DVRService
             ISubDevice subDevice = DVR.Instance.GetSubDevice(videoInputId);
 
             // Check type of the subdevice.
-            if (subDevice.DeviceType != DeviceType.DeviceType_VideoInput)
+            if (subDevice.DeviceType != SubDeviceType.SubDeviceType_VideoInput)
             {
                 // Only video inputs own an archive, so other device types are rejected as an
                 // invalid id.

@@ -4,6 +4,9 @@ using Ixdalin.VideoSDKs.DVR.DVRService.DataContracts;
 using Ixdalin.VideoSDKs.DVR.DVRService.ServiceContracts;
 using Ixdalin.VideoSDKs.DVR.DVRProxy.Playback;
 using Ixdalin.DVR.DVRProxyDCOM;
+using EventType = Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.EventType;
+using Granularity = Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.Granularity;
+using TimelineItem = Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.TimelineItem;
 
 namespace Ixdalin.DVR.DVRService
 {

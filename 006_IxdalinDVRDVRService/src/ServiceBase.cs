@@ -125,7 +125,7 @@ namespace Ixdalin.DVR.DVRService
         private ConnectionServerLib.IUserPermission GetPermission(UserCredentials userCredentials, out ConnectionServerLib.IConnectionMgr connectionMgr)
         {
             ConnectionServerLib.IUserPermission permission = null;
-            connectionMgr = new ConnectionServerLib.ConnectionMgr();
+            connectionMgr = (ConnectionServerLib.IConnectionMgr)Activator.CreateInstance(ComActivation.GetTypeFromProgID("ConnectionServer.ConnectionMgr", null));
 
             // log in with new connection manager
             ConnectionServerLib.ILogOnEx logOn = connectionMgr as ConnectionServerLib.ILogOnEx;

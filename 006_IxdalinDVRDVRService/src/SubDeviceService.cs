@@ -36,6 +36,13 @@ namespace Ixdalin.DVR.DVRService
         public SubDeviceService(string instanceName): base(instanceName)
         {
         }
+
+        public SubDeviceService(System.Threading.AutoResetEvent notifyEvent, Ixdalin.VideoSDKs.DVR.DVRProxy.Core.ISubDevice subDevice)
+            : base(notifyEvent, subDevice.Name)
+        {
+            this.Id = subDevice.Id;
+            this.SubDevice = (ISubDeviceEx)subDevice;
+        }
         #endregion
 
         #region ISubDevice Members
@@ -144,7 +151,7 @@ namespace Ixdalin.DVR.DVRService
 
         public SubDeviceEvents _GetEvents()
         {
-            if (events == null)
+            if (this.events == null)
             {
                 return null;
             }

@@ -167,6 +167,12 @@ namespace DVRServiceHostApp
         {
             WriteLine("DvrService is stopping.");
 
+            // Disposing the DVR stops its connection thread, so no reconnect can start the WCF
+            // services again after they are closed here.
+            theDvrInstance.Dispose();
+            Ixdalin.DVR.DVRService.DVRServices.Stop();
+            Ixdalin.DVR.DVRService.DVRServices.StopConfigurationService();
+
             // Decrement references
             theDvrInstance = null;
         }
@@ -188,13 +194,23 @@ namespace DVRServiceHostApp
         [MTAThread]
         static void Main(string[] args)
         {
+            // log4net reads its setup from the log4net section of the host's config file.
+            log4net.Config.XmlConfigurator.Configure();
 
             try
             {
                 DvrService theDvrService = new DvrService();
-                // Start returns right after launching the thread, so Main does not wait for the
-                // service to stop.
+                // The service thread polls this slot, so it is set before the thread starts.
+                AppDomain.CurrentDomain.SetData("RunService", true);
+                // Start returns right after launching the thread, so Main waits for a line on
+                // standard input (or its end), then stops the service and waits until it has.
                 theDvrService.Start();
+                System.Console.ReadLine();
+                AppDomain.CurrentDomain.SetData("RunService", false);
+                while ((string)AppDomain.CurrentDomain.GetData("ServiceState") != "Stopped")
+                {
+                    Thread.Sleep(100);
+                }
             }
             catch (Exception ex)
             {

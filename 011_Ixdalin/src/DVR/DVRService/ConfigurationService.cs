@@ -205,7 +205,7 @@ namespace Ixdalin.DVR.DVRService
 
             try
             {
-                Type TypeMgr = Type.GetTypeFromProgID("ConnectionServer.ConnectionMgr", Environment.MachineName);
+                Type TypeMgr = ComActivation.GetTypeFromProgID("ConnectionServer.ConnectionMgr", Environment.MachineName);
 
                 if (TypeMgr != null)
                 {
@@ -238,7 +238,7 @@ namespace Ixdalin.DVR.DVRService
         {
             ConnectionServerLib.IConnectionMgr retVal = null;
 
-            Type TypeMgr = Type.GetTypeFromProgID("ConnectionServer.ConnectionMgr", Environment.MachineName);
+            Type TypeMgr = ComActivation.GetTypeFromProgID("ConnectionServer.ConnectionMgr", Environment.MachineName);
 
             if (TypeMgr != null)
             {
@@ -320,7 +320,7 @@ namespace Ixdalin.DVR.DVRService
         {
             foreach (string val in regkey.GetValueNames())
             {
-                object value = regkey.GetValue(val);
+                object value = regkey.GetValue(val, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
                 RegistryValueKind kind = regkey.GetValueKind(val);
                 ((RegistryTree)keyRow.Table.DataSet).RegValue.AddRegValueRow(keyRow, value, kind, val);
             }
@@ -342,7 +342,7 @@ namespace Ixdalin.DVR.DVRService
             }
             foreach (string valueName in sourceKey.GetValueNames())
             {
-                destinationKey.SetValue(valueName, sourceKey.GetValue(valueName), sourceKey.GetValueKind(valueName));
+                destinationKey.SetValue(valueName, sourceKey.GetValue(valueName, null, RegistryValueOptions.DoNotExpandEnvironmentNames), sourceKey.GetValueKind(valueName));
             }
         }
 

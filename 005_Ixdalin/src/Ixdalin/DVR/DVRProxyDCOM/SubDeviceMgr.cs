@@ -130,10 +130,11 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         }
 
         /// <summary>
-        /// GetControlsEx gives an object[,] with one row per control: column 0 the IID string of
-        /// the control interface (IVideoCtrl, IAudioCtrl, IInputCtrl, or IOutputCtrl for a relay,
-        /// whose object is also its IInputCtrl), column 1 the info object (IVideoInfo2, IAudioInfo,
-        /// IInputInfo), column 2 the control object. Rows of another kind are skipped.
+        /// GetControlsEx gives an object[,] with one row per control, as GetArchives does: column 0
+        /// the IID string of the info interface, column 1 the info object (IVideoInfo2, IAudioInfo,
+        /// IInputInfo), column 2 the IID string of the control interface (IVideoCtrl, IAudioCtrl,
+        /// IInputCtrl, or IOutputCtrl for a relay, whose object is also its IInputCtrl), column 3
+        /// the control object. Rows of another kind are skipped.
         /// </summary>
         private void OnConnected(object sender, CancelEventArgs e)
         {
@@ -155,9 +156,9 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             List<SubDevice> subDevices = new List<SubDevice>();
             for (int idx = controlList.GetLowerBound(0); idx <= controlList.GetUpperBound(0); idx++)
             {
-                Guid iid = new Guid(controlList[idx, 0].ToString());
+                Guid iid = new Guid(controlList[idx, 2].ToString());
                 object info = controlList[idx, 1];
-                object ctrl = controlList[idx, 2];
+                object ctrl = controlList[idx, 3];
 
                 if (iid == IID_IVideoCtrl)
                 {

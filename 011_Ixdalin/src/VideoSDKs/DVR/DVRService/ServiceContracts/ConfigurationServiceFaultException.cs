@@ -1,4 +1,5 @@
 using System;
+using System.Runtime.Serialization;
 using System.ServiceModel;
 
 namespace Ixdalin.VideoSDKs.DVR.DVRService.ServiceContracts
@@ -35,6 +36,25 @@ namespace Ixdalin.VideoSDKs.DVR.DVRService.ServiceContracts
             base(reason)
         {
             // intentionally left blank
+        }
+
+        /// <summary>
+        /// serialization constructor; only the reason text travels (see GetObjectData)
+        /// </summary>
+        /// <param name="info">serialized data</param>
+        /// <param name="context">serialization context</param>
+        protected ConfigurationServiceFaultException(SerializationInfo info, StreamingContext context) :
+            base(info.GetString("Reason"))
+        {
+            // intentionally left blank
+        }
+
+        /// <summary>
+        /// writes the reason text only, the FaultException base is not serialized
+        /// </summary>
+        public override void GetObjectData(SerializationInfo info, StreamingContext context)
+        {
+            info.AddValue("Reason", Message);
         }
     }
 }
