@@ -1,5 +1,5 @@
 // Stand-in for the recorder's COM servers (ConnectionServer, JobServer, DBServer, dome camera unit):
-// the one device state all their objects share, read from Recorder.xml beside this assembly, and the
+// the one device state all their objects share, read from Recorder.xml beside the program, and the
 // public calls with which a test or a driver changes it (an alarm input toggles, a relay reports,
 // a reset, a live picture or sample arrives). Sinks are always called outside the lock.
 using System;
@@ -40,7 +40,7 @@ namespace Recorder
         /// </summary>
         public static void Load()
         {
-            XElement x = XElement.Load(Path.Combine(Path.GetDirectoryName(typeof(Device).Assembly.Location), "Recorder.xml"));
+            XElement x = XElement.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Recorder.xml"));
             lock (Sync)
             {
                 ulong now = Now();
