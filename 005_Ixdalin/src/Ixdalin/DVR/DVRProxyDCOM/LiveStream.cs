@@ -8,7 +8,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
     /// Base for a polled live stream: a worker thread runs GetLiveStream, and SetRequest wakes it
     /// while subscribed so the next poll follows each delivery.
     /// </summary>
-    internal abstract class LiveStream : Ixdalin.VideoSDKs.DVR.DVRProxy.Live.ILiveStream
+    internal abstract class LiveStream : Ixdalin.VideoSDKs.DVR.DVRProxy.Live.ILiveStream, IDisposable
     {
         protected InstanceLogger<LiveStream> logger;
         protected string name;
