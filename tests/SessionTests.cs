@@ -169,6 +169,13 @@ namespace Tests
             Recorder.Device.SetAlarmInput(21, false);
             Close(door);
 
+            // A camera's id fails; ending that session (WCF disposes it, where a throw ends the host)
+            // leaves the host serving.
+            using (var wrong = new AlarmInput2Service())
+            {
+                Assert.Throws<InvalidCastException>(() => wrong.Initialize(Service, Id(info, "Entrance")));
+            }
+
             ISubDevice pos = HostFixture.Open<ISubDevice>(8734, "AlarmInput2Service");
             Assert.IsType<AlarmInputInfo2>(pos.Initialize(Service, Id(info, "POS terminal 1")));
             pos.SetSettings(Wait(2000));

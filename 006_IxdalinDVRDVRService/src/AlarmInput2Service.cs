@@ -51,8 +51,8 @@ namespace Ixdalin.DVR.DVRService
                             oldAlarmInput.AlarmInputInfo2Changed -= this.SubDeviceChanged;
                         }
 
+                        var newAlarmInput = (IAlarmInputEx)value;
                         this.subDevice = value;
-                        var newAlarmInput = (IAlarmInputEx)this.subDevice;
                         if (newAlarmInput != null)
                         {
                             newAlarmInput.AlarmInputInfo2Changed += this.SubDeviceChanged;
