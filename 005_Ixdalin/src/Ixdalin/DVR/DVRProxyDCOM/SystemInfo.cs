@@ -72,9 +72,9 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         #endregion
 
         /// <summary>
-        /// Fills the Win32 structure from TimeZoneInfo.Local, with the daylight saving rule of this
-        /// year; without one the dates stay zero and the result is TIME_ZONE_ID_UNKNOWN, as in
-        /// Win32.
+        /// Fills the Win32 structure from TimeZoneInfo.Local, with the daylight saving start and the
+        /// standard time start that fall in this year; without them the dates stay zero and the
+        /// result is TIME_ZONE_ID_UNKNOWN, as in Win32.
         /// </summary>
         private static uint GetTimeZoneInformation(out TimeZoneInformation tzi)
         {
@@ -82,6 +82,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             DateTime now = DateTime.Now;
             DateTime firstDay = new DateTime(now.Year, 1, 1);
             DateTime lastDay = new DateTime(now.Year, 12, 31);
+            bool found = false;
 
             tzi = new TimeZoneInformation();
             // Win32 counts minutes from local time to UTC: UTC+01:00 gives -60.
@@ -95,38 +96,61 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             foreach (TimeZoneInfo.AdjustmentRule rule in timeZone.GetAdjustmentRules())
             {
                 // Mono gives one rule per period, the standard time ones with a zero delta; .NET one
-                // rule for many years.
+                // rule for many years. South of the equator the year's two transitions belong to
+                // two periods.
                 if (rule.DaylightDelta != TimeSpan.Zero && rule.DateStart <= lastDay && firstDay <= rule.DateEnd)
                 {
+                    if (Occurs(rule, rule.DaylightTransitionStart, now.Year))
+                    {
+                        tzi.daylightDate = ToSystemTime(rule.DaylightTransitionStart, now.Year);
+                        tzi.daylightBias = -(int)rule.DaylightDelta.TotalMinutes;
+                        found = true;
+                    }
                     // Standard time starts where daylight saving time ends.
-                    tzi.standardDate = ToSystemTime(rule.DaylightTransitionEnd, now.Year);
-                    tzi.daylightDate = ToSystemTime(rule.DaylightTransitionStart, now.Year);
-                    tzi.daylightBias = -(int)rule.DaylightDelta.TotalMinutes;
-
-                    return timeZone.IsDaylightSavingTime(now) ? TIME_ZONE_ID_DAYLIGHT : TIME_ZONE_ID_STANDARD;
+                    if (Occurs(rule, rule.DaylightTransitionEnd, now.Year))
+                    {
+                        tzi.standardDate = ToSystemTime(rule.DaylightTransitionEnd, now.Year);
+                        tzi.daylightBias = -(int)rule.DaylightDelta.TotalMinutes;
+                        found = true;
+                    }
                 }
             }
-            return TIME_ZONE_ID_UNKNOWN;
+            if (!found)
+                return TIME_ZONE_ID_UNKNOWN;
+
+            return timeZone.IsDaylightSavingTime(now) ? TIME_ZONE_ID_DAYLIGHT : TIME_ZONE_ID_STANDARD;
+        }
+
+        /// <summary>
+        /// Whether the transition's day in the given year lies in the rule's period (a floating
+        /// rule's by the first of its month).
+        /// </summary>
+        private static bool Occurs(TimeZoneInfo.AdjustmentRule rule, TimeZoneInfo.TransitionTime transition, int year)
+        {
+            DateTime day = new DateTime(year, transition.Month, transition.IsFixedDateRule ? transition.Day : 1);
+            return rule.DateStart <= day && day <= rule.DateEnd;
         }
 
         /// <summary>
         /// A floating rule gives the Win32 day-in-month form (wYear 0, wDay the week with 5 for the
         /// last, wDayOfWeek the weekday); Win32 has no yearly fixed date, so a fixed rule gives the
-        /// absolute date in the given year.
+        /// absolute date in the given year. The time is on the whole minute: Mono gives the end of
+        /// daylight saving time as its last moment (01:59:59.999 for 02:00).
         /// </summary>
         private static Interop.DVRProxyInterfaces._SYSTEMTIME ToSystemTime(TimeZoneInfo.TransitionTime transition, int year)
         {
+            TimeSpan timeOfDay = TimeSpan.FromMinutes(Math.Round(transition.TimeOfDay.TimeOfDay.TotalMinutes));
+            DateTime at = new DateTime(year, transition.Month, transition.IsFixedDateRule ? transition.Day : 1).Add(timeOfDay);
+
             Interop.DVRProxyInterfaces._SYSTEMTIME systemTime = new Interop.DVRProxyInterfaces._SYSTEMTIME();
-            systemTime.wMonth        = (ushort)transition.Month;
-            systemTime.wHour         = (ushort)transition.TimeOfDay.Hour;
-            systemTime.wMinute       = (ushort)transition.TimeOfDay.Minute;
-            systemTime.wSecond       = (ushort)transition.TimeOfDay.Second;
-            systemTime.wMilliseconds = (ushort)transition.TimeOfDay.Millisecond;
+            systemTime.wMonth  = (ushort)at.Month;
+            systemTime.wHour   = (ushort)at.Hour;
+            systemTime.wMinute = (ushort)at.Minute;
 
             if (transition.IsFixedDateRule)
             {
-                systemTime.wYear = (ushort)year;
-                systemTime.wDay  = (ushort)transition.Day;
+                systemTime.wYear = (ushort)at.Year;
+                systemTime.wDay  = (ushort)at.Day;
             }
             else
             {
