@@ -76,7 +76,7 @@ namespace Tests
             Assert.Contains("XML", fault.Reason.ToString());
         }
 
-        // GAPS.md F: an expandable string is read and copied without expanding it.
+        // An expandable string is read and copied without expanding it.
         [Fact]
         public void ExpandableStringKeepsItsTextThroughReadAndWrite()
         {

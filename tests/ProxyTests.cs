@@ -82,8 +82,6 @@ namespace Tests
             return result;
         }
 
-        // Issue 6
-
         [Fact]
         public void ConnectsAsSuperUserWithVersionAndWrongPasswordFails()
         {
@@ -126,8 +124,6 @@ namespace Tests
             Assert.Equal(ConnectionState.ConnectionState_Connected, proxy.Connection.ConnectionState);
             Close(proxy);
         }
-
-        // Issue 11
 
         [Fact]
         public void RelaySwitchesAndReportsItsStatus()
