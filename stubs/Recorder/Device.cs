@@ -1,9 +1,11 @@
 // Stand-in for the recorder's COM servers (ConnectionServer, JobServer, DBServer, dome camera unit):
 // the one device state all their objects share, read from Recorder.xml beside the program, and the
 // public calls with which a test or a driver changes it (an alarm input toggles, a relay reports,
-// a reset, a live picture or sample arrives). Sinks are always called outside the lock.
+// a reset, a live picture or sample arrives). With the setting Recorder.LiveInterval (ms) its
+// cameras and microphones send live data by themselves. Sinks are always called outside the lock.
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -18,6 +20,7 @@ namespace Recorder
     {
         internal static readonly object Sync = new object();
         private static bool loaded;
+        private static System.Threading.Timer liveTimer;
         private static readonly List<string> requests = new List<string>();
 
         internal static int Major, Minor, Build, Subminor;
@@ -86,6 +89,9 @@ namespace Recorder
                 Controls.Clear();
                 requests.Clear();
                 loaded = true;
+                int interval;
+                if (liveTimer == null && int.TryParse(ConfigurationManager.AppSettings["Recorder.LiveInterval"], out interval))
+                    liveTimer = new System.Threading.Timer(state => DeliverLive(), null, interval, interval);
             }
         }
 
@@ -157,7 +163,7 @@ namespace Recorder
             lock (Sync)
             {
                 VideoIn v = Find(Videos, cameraId);
-                calls = DataCalls(v, Next(v, Archives.Where(a => a.CameraID == cameraId).Select(a => a.Pictures)));
+                calls = DataCalls(v, Next(v, Pictures(v)));
             }
             Fire(calls);
         }
@@ -172,8 +178,7 @@ namespace Recorder
             lock (Sync)
             {
                 AudioIn a = Find(Audios, audioId);
-                var cameras = Videos.Where(v => v.AudioId == audioId).Select(v => v.Id).ToList();
-                calls = DataCalls(a, Next(a, Archives.Where(r => cameras.Contains(r.CameraID)).Select(r => r.Samples)));
+                calls = DataCalls(a, Next(a, Samples(a)));
             }
             Fire(calls);
         }
@@ -315,6 +320,33 @@ namespace Recorder
                             calls.Add(() => ctrl.Push(sink, item));
             }
             return calls;
+        }
+
+        private static IEnumerable<List<Rec>> Pictures(VideoIn v)
+        {
+            return Archives.Where(a => a.CameraID == v.Id).Select(a => a.Pictures);
+        }
+
+        private static IEnumerable<List<Rec>> Samples(AudioIn a)
+        {
+            var cameras = Videos.Where(v => v.AudioId == a.Id).Select(v => v.Id).ToList();
+            return Archives.Where(r => cameras.Contains(r.CameraID)).Select(r => r.Samples);
+        }
+
+        // Each interval: the next picture of every camera with signal and the next sample of every
+        // audio input that is OK; units with nothing recorded are skipped.
+        private static void DeliverLive()
+        {
+            int[] cameras, audios;
+            lock (Sync)
+            {
+                cameras = Videos.Where(v => v.On && Pictures(v).Any(l => l.Count > 0)).Select(v => v.Id).ToArray();
+                audios = Audios.Where(a => a.On && Samples(a).Any(l => l.Count > 0)).Select(a => a.Id).ToArray();
+            }
+            foreach (int id in cameras)
+                DeliverLivePicture(id);
+            foreach (int id in audios)
+                DeliverLiveSample(id);
         }
 
         private static Rec Next(Unit unit, IEnumerable<List<Rec>> lists)
