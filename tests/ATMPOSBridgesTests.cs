@@ -17,12 +17,14 @@ namespace Tests
         {
             public readonly ManualResetEvent Received = new ManualResetEvent(false);
             public readonly BlockingCollection<int> Status = new BlockingCollection<int>();
+            public readonly BlockingCollection<string> Messages = new BlockingCollection<string>();
             public string Ip, Data, ThreadName;
             public int Port;
 
             public void OnMessageReceived(string ip, int port, string data)
             {
                 Ip = ip; Port = port; Data = data; ThreadName = Thread.CurrentThread.Name;
+                Messages.Add(port + " " + data);
                 Received.Set();
             }
 
@@ -141,7 +143,7 @@ namespace Tests
         }
 
         [Fact]
-        public void FrameWithWrongLengthIsNotAnsweredNorDelivered()
+        public void FramesSharingOneWriteAreAllDeliveredAndAnIncompleteOneWaits()
         {
             var sink = new Sink();
             var bridges = Create(sink);
@@ -150,10 +152,23 @@ namespace Tests
             {
                 using (var client = new TcpClient("127.0.0.1", 47004))
                 {
-                    Write(client.GetStream(), "MS-BRIDGE-MESSAGE&port=3&messageLength=3&data=HELLO");
+                    Write(client.GetStream(), "MS-BRIDGE-MESSAGE&port=1&messageLength=3&data=ONEMS-BRIDGE-MESSAGE&port=2&messageLength=3&data=TWO");
+                    string message;
+                    Assert.True(sink.Messages.TryTake(out message, 10000));
+                    Assert.Equal("1 ONE", message);
+                    Assert.True(sink.Messages.TryTake(out message, 10000));
+                    Assert.Equal("2 TWO", message);
+                    byte[] answer = new byte[24];
+                    string answers = "";
+                    client.ReceiveTimeout = 10000;
+                    for (int i = 0; i < 10 && answers.Length < 24; i++)
+                        answers += Encoding.ASCII.GetString(answer, 0, client.GetStream().Read(answer, 0, 24 - answers.Length));
+                    Assert.Equal("returnCode=1returnCode=1", answers);
+
+                    Write(client.GetStream(), "MS-BRIDGE-MESSAGE&port=3&messageLength=9&data=HELLO");
                     Assert.False(client.Client.Poll(1000000, SelectMode.SelectRead));
+                    Assert.False(sink.Messages.TryTake(out message, 500));
                 }
-                Assert.False(sink.Received.WaitOne(500));
             }
             finally
             {

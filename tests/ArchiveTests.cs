@@ -157,7 +157,11 @@ namespace Tests
             try
             {
                 delete.DeleteRange(At("10:00:00.4"), At("10:00:00.6"));
-                Assert.Equal(TaskStatus.Completed, Status(delete));
+                // The stand-in deletes at once, so the first poll already reports it.
+                TaskStatus status;
+                int progress;
+                delete.GetStatus(out status, out progress);
+                Assert.Equal(new[] { "Completed", "100" }, new[] { status.ToString(), progress.ToString() });
                 Assert.Equal(new[] { At("10:00:00"), At("10:00:01") }, Samples(camera));
             }
             finally

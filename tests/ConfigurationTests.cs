@@ -76,7 +76,8 @@ namespace Tests
             Assert.Contains("XML", fault.Reason.ToString());
         }
 
-        // An expandable string is read and copied without expanding it.
+        // An expandable string is read and copied without expanding it; with no Options row the
+        // write succeeds and restarts nothing.
         [Fact]
         public void ExpandableStringKeepsItsTextThroughReadAndWrite()
         {
@@ -88,9 +89,10 @@ namespace Tests
             DataRow export = Values(tree, @"\8.8\Drives").Single(v => (string)v["Name"] == "Export");
             Assert.Equal(@"%HOME%\Export", export["Value"]);
             Assert.Equal(RegistryValueKind.ExpandString, Kind(export));
-            tree.Tables["Options"].Rows.Add(false, false, false);
+            int before = Recorder.Device.Requests.Length;
 
             Write(tree);
+            Assert.Equal(before, Recorder.Device.Requests.Length);
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(Root + @"\8.8\Drives"))
             {
                 Assert.Equal(@"%HOME%\Export", key.GetValue("Export", null, RegistryValueOptions.DoNotExpandEnvironmentNames));

@@ -93,6 +93,16 @@ namespace Tests
             proxy = Connect("wrong");
             Assert.Equal(ConnectionState.ConnectionState_LogonFailed, proxy.Connection.ConnectionState);
             Close(proxy);
+
+            // A Disconnect while the logon is under way is not undone by it.
+            bool disconnected = false;
+            proxy = new DVRProxy(new UserCredentials(User, Password), "localhost");
+            proxy.ConnectionMgr.ConnectingEvent += (s, e) => { proxy.Connection.Disconnect(); disconnected = true; };
+            proxy.Connection.Connect();
+            Assert.True(Until(() => disconnected));
+            Thread.Sleep(500);
+            Assert.Equal(ConnectionState.ConnectionState_Disconnected, proxy.Connection.ConnectionState);
+            Close(proxy);
         }
 
         [Fact]

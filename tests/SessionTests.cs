@@ -163,9 +163,15 @@ namespace Tests
 
             ISubDevice door = HostFixture.Open<ISubDevice>(8733, "SubDeviceService");
             Assert.Equal("Door contact", door.Initialize(Service, Id(info, "Door contact")).Name);
-            door.SetSettings(Wait(2000));
+            // Three changes into a buffer of two: the oldest goes and the overflow is flagged.
+            door.SetSettings(new NotificationSettings { WaitTime = 2000, MaxBufferSize = 2 });
             Recorder.Device.SetAlarmInput(21, true);
-            Assert.Equal(AlarmInputStatus.On, ((AlarmInputInfo)door.GetEvents().Events.Last()).Status);
+            Recorder.Device.SetAlarmInput(21, false);
+            Recorder.Device.SetAlarmInput(21, true);
+            SubDeviceEvents events = door.GetEvents();
+            Assert.Equal(2, events.Events.Count);
+            Assert.True(events.BufferOverflow);
+            Assert.Equal(AlarmInputStatus.On, ((AlarmInputInfo)events.Events.Last()).Status);
             Recorder.Device.SetAlarmInput(21, false);
             Close(door);
 

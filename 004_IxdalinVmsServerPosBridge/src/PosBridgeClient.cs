@@ -101,12 +101,11 @@ namespace Ixdalin.Vms.Server.PosBridge
             byte[] buffer = new byte[1024];
             byte[] buffermessage = Encoding.ASCII.GetBytes(message);
 
+            Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
             try
             {
                 IPEndPoint remoteEP = new IPEndPoint(IPAddress.Parse(BridgeIpAddress), PortNumber);
 
-                Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                
                 socket.SetSocketOption(
                     SocketOptionLevel.Socket, SocketOptionName.ReceiveTimeout, timeout);
 
@@ -160,6 +159,7 @@ namespace Ixdalin.Vms.Server.PosBridge
             }
             catch (Exception e)
             {
+                socket.Close();
                 logger.ErrorFormat("ConnectAndSendMessage failed IP: {0}, Port {1}, error: '{2}'",
                     IPAddress.Parse(BridgeIpAddress), PortNumber, e.Message);
                 throw e;
@@ -247,7 +247,8 @@ namespace Ixdalin.Vms.Server.PosBridge
                 //Connect And Send Message
                 lock (this.messages)
                 {
-                    ConnectAndSendMessage((string)this.messages.Dequeue());
+                    if (this.messages.Count > 0)
+                        ConnectAndSendMessage((string)this.messages.Dequeue());
                 }
  
                 this.socketInUse = false;

@@ -43,6 +43,7 @@ namespace Ixdalin.Vms.Server.PosBridge
                 catch (Exception e)
                 {
                     this.logger.ErrorFormat("Receive callback setup failed! {0}", e.Message);
+                    m_sock.Close();
                 }
             }
 
@@ -87,8 +88,14 @@ namespace Ixdalin.Vms.Server.PosBridge
                 
                 if (messageLength != -1)
                 {
-                    if (messageLength == message.Length)
+                    if (messageLength <= message.Length)
                     {
+                        // only the first message is taken; what follows it stays for the next one
+                        receivedMessage = receivedMessage.Substring(0, receivedMessage.Length - message.Length + messageLength);
+                        lock (this.m_LockData)
+                        {
+                            this.m_Data.Remove(0, receivedMessage.Length);
+                        }
                         return receivedMessage;
                     }
                 }
@@ -222,11 +229,9 @@ namespace Ixdalin.Vms.Server.PosBridge
                     return;
                 }
 
-                string message = client.GetData();
-                if (message != string.Empty)
+                string message;
+                while ((message = client.GetData()) != string.Empty)
                 {
-                    client.ClearData();
-
                     // The message meets the necessary requirements:
                     // Send returnCode as answer if necessary
                     byte[] byDataCode1 = Encoding.ASCII.GetBytes(SEND_RETURNCODE1);

@@ -11,7 +11,7 @@ namespace Ixdalin.DVR.DVRService
 {
     /// <summary>
     /// Sub-device of a DVRService session with a live stream: while subscribed, the items of the
-    /// proxy's shared stream are buffered (up to MaxBufferSize + 1, oldest dropped) and the
+    /// proxy's shared stream are buffered (up to MaxBufferSize, oldest dropped) and the
     /// session's notify event is set; GetEvents collects them through GetLiveStream.
     /// KeyFramesOnly filters per session, so the shared stream is left as other sessions need it.
     /// </summary>
@@ -93,11 +93,11 @@ namespace Ixdalin.DVR.DVRService
                         continue;
                     }
 
+                    mediaItems.Add(item);
                     if (mediaItems.Count > Settings.MaxBufferSize)
                     {
                         mediaItems.RemoveAt(0);
                     }
-                    mediaItems.Add(item);
                 }
 
                 if (mediaItems.Count > 0)

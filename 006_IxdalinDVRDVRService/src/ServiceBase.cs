@@ -96,10 +96,14 @@ namespace Ixdalin.DVR.DVRService
             // retrying once
             if (permission == null)
             {
-                // retry #1
+                // retry #1, with a new connection manager; the failed one is released
+                if (Marshal.IsComObject(connectionMgr))
+                    Marshal.ReleaseComObject(connectionMgr);
                 permission = GetPermission(userCredentials, out connectionMgr); // retry #1
                 if (permission == null)
                 {
+                    if (Marshal.IsComObject(connectionMgr))
+                        Marshal.ReleaseComObject(connectionMgr);
                     throw new FaultException<WrongUserCredentialsException>(new WrongUserCredentialsException());
                 }
             }

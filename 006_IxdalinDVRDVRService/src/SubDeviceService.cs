@@ -134,12 +134,12 @@ namespace Ixdalin.DVR.DVRService
                 OnSubDeviceChanged(ref subDeviceInfo);
                 this.subDeviceInfo = subDeviceInfo;
 
+                events.Events.Add(this.subDeviceInfo);
                 if (events.Events.Count > Settings.MaxBufferSize)
                 {
                     events.Events.RemoveAt(0);
                     events.BufferOverflow = true;
                 }
-                events.Events.Add(this.subDeviceInfo);
                 this.SetNotifyEvent();
             }
         }

@@ -37,7 +37,7 @@ namespace Ixdalin.VideoSDKs.DVR.DVRService.DataContracts
         {
             // Milliseconds are printed separately because the default DateTime format drops them;
             // a null Data prints size=0.
-            return string.Format("ImageItem[{0}] size={1} {2}.{3} {4}",
+            return string.Format("ImageItem[{0}] size={1} {2}.{3:000} {4}",
                    FrameNumber, (this.Data != null) ? this.Data.Length : 0, TimeStamp, TimeStamp.Millisecond, IsKeyItem ? "KeyFrame" : "");
         }
     }

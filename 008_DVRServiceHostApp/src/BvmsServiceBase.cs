@@ -50,8 +50,9 @@ namespace DVRServiceHostApp
 
                 OnShutdown();
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Program.logger.Error(serviceName, ex);
             }
             finally
             {

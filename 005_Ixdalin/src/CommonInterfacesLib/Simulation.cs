@@ -229,9 +229,9 @@ namespace CommonInterfacesLib
     [GuidAttribute("D02AA0A4-A261-4FCD-AC00-B3C00F60188E")]
     public interface IDriveInfo2 : IDriveInfo
     {
-        /// <summary>
-        /// Drive is not redeclared here, so it is reached only through the IDriveInfo base.
-        /// </summary>
+        [DispId(1)]
+        new sbyte Drive { get; }
+
         [DispId(2)]
         new enumDriveType Type { get; }
 

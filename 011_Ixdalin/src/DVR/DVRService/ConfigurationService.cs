@@ -72,7 +72,8 @@ namespace Ixdalin.DVR.DVRService
 
                 lock (_syncRegistry)
                 {
-                    currRegistry = ReadBranch(GetRootRegistryKey(RegKeyKind.LocalData));
+                    using (RegistryKey rootKey = GetRootRegistryKey(RegKeyKind.LocalData))
+                        currRegistry = ReadBranch(rootKey);
                 }
 
                 return RegistryTreeToString(currRegistry);
@@ -116,8 +117,8 @@ namespace Ixdalin.DVR.DVRService
             {
                 lock (_syncRegistry)
                 {
-                    RegistryKey rk = GetRootRegistryKeyWrite(RegKeyKind.Temporary);
-                    WriteBranch(regTree, rk, true, true);
+                    using (RegistryKey rk = GetRootRegistryKeyWrite(RegKeyKind.Temporary))
+                        WriteBranch(regTree, rk, true, true);
 
                     foreach (var keyName in _PelvaBexRegKeys)
                     {
@@ -125,7 +126,7 @@ namespace Ixdalin.DVR.DVRService
                     }
                 }
 
-                RegistryTree.OptionsRow optionRow = (RegistryTree.OptionsRow)regTree.Options.Rows[0];
+                RegistryTree.OptionsRow optionRow = regTree.Options.Rows.Count > 0 ? (RegistryTree.OptionsRow)regTree.Options.Rows[0] : null;
                 if (optionRow != null)
                 {
                     var ConnectionMgr = GetConnectionManager(ClientId, ClientHost);
@@ -168,16 +169,19 @@ namespace Ixdalin.DVR.DVRService
 
         private void DeleteAndCopyKeyValue(string KeyName)
         {
-            RegistryKey LiveKey = GetRootRegistryKeyWrite(RegKeyKind.LocalData).CreateSubKey("8.8");
-            RegistryKey LiveKeyTemp = LiveKey.CreateSubKey(KeyName);
-            DeleteAllSubkeys(LiveKeyTemp);
+            using (RegistryKey LiveRoot = GetRootRegistryKeyWrite(RegKeyKind.LocalData))
+            using (RegistryKey LiveKey = LiveRoot.CreateSubKey("8.8"))
+            {
+                using (RegistryKey LiveKeyTemp = LiveKey.CreateSubKey(KeyName))
+                    DeleteAllSubkeys(LiveKeyTemp);
 
-            LiveKey.DeleteSubKey(KeyName);
-            LiveKeyTemp = LiveKey.CreateSubKey(KeyName);
-
-            RegistryKey TempKey = GetRootRegistryKeyWrite(RegKeyKind.Temporary).CreateSubKey("8.8");
-            RegistryKey TempKeyValue = TempKey.CreateSubKey(KeyName);
-            CopyAllSubkeys(TempKeyValue, LiveKeyTemp);
+                LiveKey.DeleteSubKey(KeyName);
+                using (RegistryKey LiveKeyTemp = LiveKey.CreateSubKey(KeyName))
+                using (RegistryKey TempRoot = GetRootRegistryKeyWrite(RegKeyKind.Temporary))
+                using (RegistryKey TempKey = TempRoot.CreateSubKey("8.8"))
+                using (RegistryKey TempKeyValue = TempKey.CreateSubKey(KeyName))
+                    CopyAllSubkeys(TempKeyValue, LiveKeyTemp);
+            }
         }
 
         private bool IsLocalConfigurationOpened()
@@ -326,9 +330,11 @@ namespace Ixdalin.DVR.DVRService
             }
             foreach (string type in regkey.GetSubKeyNames())
             {
-                RegistryKey subKey = regkey.OpenSubKey(type);
-                var subRow = ((RegistryTree)keyRow.Table.DataSet).RegKey.AddRegKeyRow(subKey.Name, keyRow);
-                ReadChildren(subRow, subKey);
+                using (RegistryKey subKey = regkey.OpenSubKey(type))
+                {
+                    var subRow = ((RegistryTree)keyRow.Table.DataSet).RegKey.AddRegKeyRow(subKey.Name, keyRow);
+                    ReadChildren(subRow, subKey);
+                }
             }
         }
 
@@ -336,9 +342,10 @@ namespace Ixdalin.DVR.DVRService
         {
             foreach (string keyName in sourceKey.GetSubKeyNames())
             {
-                RegistryKey source = destinationKey.CreateSubKey(keyName);
-                CopyAllSubkeys(sourceKey.OpenSubKey(keyName), 
-                               source);
+                using (RegistryKey source = destinationKey.CreateSubKey(keyName))
+                using (RegistryKey sourceSubKey = sourceKey.OpenSubKey(keyName))
+                    CopyAllSubkeys(sourceSubKey, 
+                                   source);
             }
             foreach (string valueName in sourceKey.GetValueNames())
             {
@@ -417,6 +424,7 @@ namespace Ixdalin.DVR.DVRService
                     continue; // Try with next key
                 }
                 WriteChildren(childKeyRow, childRegKey, removeKeys, removeValues);
+                childRegKey.Close();
 
                 // Remove existing keys as we go to identify the ones that should be removed
                 oldKeys.Remove(subKeyName);
@@ -445,19 +453,16 @@ namespace Ixdalin.DVR.DVRService
                 switch (kind)
                 {
                     case RegKeyKind.LocalData:
-                        rk = Registry.LocalMachine.OpenSubKey("SOFTWARE")
-                                                    .OpenSubKey("Ixdalin Security Systems")
-                                                    .OpenSubKey("Ixdalin Recording Station");
+                        rk = Registry.LocalMachine.OpenSubKey(
+                                               @"SOFTWARE\Ixdalin Security Systems\Ixdalin Recording Station");
                         break;
                     case RegKeyKind.RemoteData:
-                        rk = Registry.LocalMachine.OpenSubKey("SOFTWARE")
-                                                    .OpenSubKey("Ixdalin Security Systems")
-                                                    .OpenSubKey("PelvaBexRemote");
+                        rk = Registry.LocalMachine.OpenSubKey(
+                                                   @"SOFTWARE\Ixdalin Security Systems\PelvaBexRemote");
                         break;
                     case RegKeyKind.Temporary:
-                        rk = Registry.LocalMachine.OpenSubKey("SOFTWARE")
-                                                    .OpenSubKey("Ixdalin Security Systems")
-                                                    .OpenSubKey("PelvaBexTemp");
+                        rk = Registry.LocalMachine.OpenSubKey(
+                                                   @"SOFTWARE\Ixdalin Security Systems\PelvaBexTemp");
                         break;
                     default:
                         throw new ArgumentException("Unknown place");

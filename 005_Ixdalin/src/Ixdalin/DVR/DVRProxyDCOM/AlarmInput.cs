@@ -103,7 +103,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         public override string ToString()
         {
             // Millisecond is appended separately because the default DateTime format drops it.
-            return string.Format("{0}: {1} {2}.{3}", base.ToString(), status, timestamp, timestamp.Millisecond);
+            return string.Format("{0}: {1} {2}.{3:000}", base.ToString(), status, timestamp, timestamp.Millisecond);
         }
         #endregion // interface IAlarmInput
 

@@ -120,7 +120,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// </summary>
         public override string ToString()
         {
-            string s = string.Format("AppDataItem {0}.{1}; Alarm start: {2}, alarm end: {3}; ",
+            string s = string.Format("AppDataItem {0}.{1:000}; Alarm start: {2}, alarm end: {3}; ",
                     timestamp, timestamp.Millisecond, startTimeOfAlarm, endTimeOfAlarm);
             object[,] fields = ((object[,])(record.Fields));
             if (fields != null)

@@ -37,7 +37,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 
 		public override string ToString()
 		{
-			return( string.Format( "{0}: {1} {2}.{3}", base.ToString(), status, timestamp, timestamp.Millisecond ) );
+			return( string.Format( "{0}: {1} {2}.{3:000}", base.ToString(), status, timestamp, timestamp.Millisecond ) );
 		}
 
 		private AudioInputInfo Convert( CommonInterfacesLib.IAudioInfo audioInfo )

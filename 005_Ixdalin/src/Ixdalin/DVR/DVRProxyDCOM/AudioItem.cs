@@ -62,7 +62,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 
 		public override string ToString()
 		{
-			return( string.Format( "AudioItem {0}.{1} size={2} {3}", timestamp, timestamp.Millisecond,
+			return( string.Format( "AudioItem {0}.{1:000} size={2} {3}", timestamp, timestamp.Millisecond,
 				AudioData != null ? AudioData.Length : 0, ComprType ) );
 		}
 	}

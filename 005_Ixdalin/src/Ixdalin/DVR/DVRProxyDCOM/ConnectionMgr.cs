@@ -62,8 +62,8 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                 return connectionState;
             }
 
-            // Once the state is Unknown, only a move to Connecting is accepted; any other change
-            // is dropped without an event until Connect runs.
+            // Once the state is Unknown or Disconnected, only a move to Connecting is accepted; any
+            // other change is dropped without an event until Connect runs.
             private set
             {
                 bool    connectionStateChanged = false;
@@ -72,7 +72,8 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                 {
                     if (connectionState != value)
                     {
-                        if (   connectionState != ConnectionState.ConnectionState_Unknown
+                        if (   (   connectionState != ConnectionState.ConnectionState_Unknown
+                                && connectionState != ConnectionState.ConnectionState_Disconnected)
                             || value           == ConnectionState.ConnectionState_Connecting)
                         {
                             connectionState  = value;
@@ -239,6 +240,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// </summary>
         public object GetInterface(Type type)
         {
+            ConnectionServerLib.IConnectionMgr connectionMgr = this.connectionMgr;
             if(connectionMgr != null)
             {
                 Guid    guid = GuidMgr.ToGuid(type);
@@ -322,6 +324,9 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                     RaiseConnectingEvent();
                     RaiseConnectedEvent();
                     ConnectionState = ConnectionState.ConnectionState_Connected;
+                    // A Disconnect that came in meanwhile keeps its state; the new server object goes.
+                    if (!IsConnected)
+                        Clear();
                     break;
                 case ConnectionServerLib.csLogonEnum.csLogonFailed:
                 case ConnectionServerLib.csLogonEnum.csLogonFailed4Eyes:
@@ -363,8 +368,8 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         }
 
         /// <summary>
-        /// Exceptions are logged and never leave the thread; each one forces the state to
-        /// Connecting, so a broken connection is retried on the next pass.
+        /// Exceptions are logged and never leave the thread; each one, unless a Disconnect came in,
+        /// forces the state to Connecting, so a broken connection is retried on the next pass.
         /// </summary>
         private void ConnectionProc(object state)
         {
@@ -403,7 +408,8 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             catch(Exception ex)
             {
                 Logger.Instance.WarnFormat("Exception in ConnectionProc(...) {0}", ex);
-                ConnectionState = ConnectionState.ConnectionState_Connecting;
+                if (ConnectionState != ConnectionState.ConnectionState_Disconnected)
+                    ConnectionState = ConnectionState.ConnectionState_Connecting;
             }
         }
 

@@ -31,13 +31,12 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         }
 
         /// <summary>
-        /// Returns the status from before this poll, so Completed or Error shows up one call later;
-        /// progress is the raw server value, with 100 meaning done.
+        /// Returns the status after this poll; progress is the raw server value, with 100 meaning
+        /// done.
         /// </summary>
         public void GetStatus(out TaskStatus status, out int progress)
         {
             progress = 0;
-            status   = taskStatus;
 
             uint    progressUInt;
             if(!deleteRange.GetStatus(out progressUInt))
@@ -50,6 +49,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             }
 
             progress = (int) progressUInt;
+            status   = taskStatus;
 
         }
 

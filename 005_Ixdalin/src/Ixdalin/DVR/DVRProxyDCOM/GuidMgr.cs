@@ -59,8 +59,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         }
 
         /// <summary>
-        /// Any missing key in the chain makes OpenSubKey return null and the next call throw, which
-        /// the catch turns into zero loaded pairs.
+        /// A missing key makes OpenSubKey return null, which gives zero loaded pairs.
         /// </summary>
         private int LoadGuids()
         {
@@ -69,7 +68,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             string[] valueNames;
             try
             {
-                key = Registry.LocalMachine.OpenSubKey("SOFTWARE").OpenSubKey("Ixdalin Security Systems").OpenSubKey("Ixdalin Recording Station").OpenSubKey("8.8").OpenSubKey("DVRService").OpenSubKey("Guids");
+                key = Registry.LocalMachine.OpenSubKey(dvrServiceSubKey);
                 if (key == null)
                 {
                     Logger.Instance.Warn("Exception in LoadGuids()");
@@ -101,6 +100,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                     }
                 }
             }
+            key.Close();
             return num;
         }
 
@@ -112,7 +112,10 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         {
             try
             {
-                Registry.LocalMachine.CreateSubKey(dvrServiceSubKey).SetValue(secId.ToString(), guid.ToString());
+                using (RegistryKey key = Registry.LocalMachine.CreateSubKey(dvrServiceSubKey))
+                {
+                    key.SetValue(secId.ToString(), guid.ToString());
+                }
                 Logger.Instance.DebugFormat("SecId/Guid stored in registry: {0}, {1}", secId, guid);
             }
             catch (Exception exception)

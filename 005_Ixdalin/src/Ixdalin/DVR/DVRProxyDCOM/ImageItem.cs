@@ -39,7 +39,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 
         public override string ToString()
         {
-            return string.Format("ImageItem[{0}] size={1} {2}.{3} {4}", new object[] { this.FrameNumber, this.imageData.Length, this.timestamp, this.timestamp.Millisecond, this.IsKeyItem ? "KeyFrame" : "" });
+            return string.Format("ImageItem[{0}] size={1} {2}.{3:000} {4}", new object[] { this.FrameNumber, this.imageData.Length, this.timestamp, this.timestamp.Millisecond, this.IsKeyItem ? "KeyFrame" : "" });
         }
 
         public VideoComprType ComprType

@@ -16,9 +16,18 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         internal LiveAudioStream(string name, IAudioCtrl audioCtrl)
             : base(name)
         {
-            // Registers before the field is assigned; the field is still null until the next line,
+            // Registers before the field is assigned; the field is still null until it returns,
             // so an early poll reaching audioCtrl fails and is logged by its catch.
-            audioCtrl.RegisterEventInterfaces(null, this);
+            try
+            {
+                audioCtrl.RegisterEventInterfaces(null, this);
+            }
+            catch
+            {
+                // the base has started the worker thread already
+                Dispose();
+                throw;
+            }
             this.audioCtrl = audioCtrl;
         }
 

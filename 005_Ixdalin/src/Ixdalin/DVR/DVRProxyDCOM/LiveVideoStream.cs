@@ -20,7 +20,16 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         internal LiveVideoStream(string name, IVideoCtrl videoCtrl)
             : base(name)
         {
-            videoCtrl.RegisterEventInterfaces(null, this);
+            try
+            {
+                videoCtrl.RegisterEventInterfaces(null, this);
+            }
+            catch
+            {
+                // the base has started the worker thread already
+                Dispose();
+                throw;
+            }
             this.videoCtrl = videoCtrl;
         }
 

@@ -30,12 +30,11 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         }
 
         /// <summary>
-        /// Reports the status held before this poll; an update made here shows up on the next call.
+        /// Reports the status after this poll.
         /// </summary>
         public void GetStatus(out TaskStatus status, out int progress)
         {
             progress = 0;
-            status = this.taskStatus;
             uint progress2;
             if (!this.protectRange.GetStatus(out progress2))
             {
@@ -46,6 +45,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                 this.taskStatus = TaskStatus.TaskStatus_Completed;
             }
             progress = (int) progress2;
+            status = this.taskStatus;
         }
     }
 }

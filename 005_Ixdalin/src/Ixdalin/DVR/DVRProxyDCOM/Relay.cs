@@ -110,7 +110,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 
         public override string ToString()
         {
-            return string.Format("{0}: {1} {2}.{3}", new object[] { base.ToString(), this.status, this.timestamp, this.timestamp.Millisecond });
+            return string.Format("{0}: {1} {2}.{3:000}", new object[] { base.ToString(), this.status, this.timestamp, this.timestamp.Millisecond });
         }
 
         public RelayStatus status

@@ -50,7 +50,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 
 		public override string ToString()
 		{
-			return( string.Format( "{0}: {1} {2} {3} {4} {5}.{6}", base.ToString(), SignalPresence, SignalQuality, RecordingMode, MotionDetection, timestamp, timestamp.Millisecond ) );
+			return( string.Format( "{0}: {1} {2} {3} {4} {5}.{6:000}", base.ToString(), SignalPresence, SignalQuality, RecordingMode, MotionDetection, timestamp, timestamp.Millisecond ) );
 		}
 
 		/// <summary>
