@@ -177,6 +177,28 @@ namespace Tests
         }
 
         [Fact]
+        public void FrameFromAClientThatClosesAtOnceReachesTheSink()
+        {
+            var sink = new Sink();
+            var bridges = Create(sink);
+            Assert.True(bridges.StartServer(47007));
+            try
+            {
+                using (var client = new TcpClient("127.0.0.1", 47007))
+                {
+                    Write(client.GetStream(), "MS-BRIDGE-MESSAGE&port=6&messageLength=5&data=GONE0");
+                }
+                string message;
+                Assert.True(sink.Messages.TryTake(out message, 10000));
+                Assert.Equal("6 GONE0", message);
+            }
+            finally
+            {
+                bridges.StopServer();
+            }
+        }
+
+        [Fact]
         public void ClientInitializesBridgesKeepsThemAliveReportsStatusAndIsDropped()
         {
             var sink = new Sink();

@@ -12,6 +12,7 @@ namespace Ixdalin.Vms.Server.PosBridge
         internal class SocketClient
         {
             private Socket m_sock;                 // Connection to client
+            private EndPoint m_RemoteEndPoint;     // Client's address, kept while the socket is connected
             private ILog logger;
             private byte[] m_byBuff = new byte[8192]; // Receive data buffer
             private StringBuilder m_Data = new StringBuilder();
@@ -21,12 +22,18 @@ namespace Ixdalin.Vms.Server.PosBridge
             public SocketClient(Socket sock)
             {
                 m_sock = sock;
+                m_RemoteEndPoint = sock.RemoteEndPoint;
                 this.logger = LogManager.GetLogger(this.GetType());
             }
 
             public Socket Sock
             {
                 get { return m_sock; }
+            }
+
+            public EndPoint RemoteEndPoint
+            {
+                get { return m_RemoteEndPoint; }
             }
 
             // method to set the receive callback
@@ -209,7 +216,7 @@ namespace Ixdalin.Vms.Server.PosBridge
         {
             SocketClient client = new SocketClient(sockClient);
 
-            logger.DebugFormat("Client {0} joined", client.Sock.RemoteEndPoint);
+            logger.DebugFormat("Client {0} joined", client.RemoteEndPoint);
             client.SetupReceiveCallback(this);
         }
 
@@ -224,7 +231,7 @@ namespace Ixdalin.Vms.Server.PosBridge
                 int receivedBytes = client.GetreceivedData(ar);
                 if (receivedBytes < 1)
                 {
-                    logger.DebugFormat("Client {0}, disconnected", client.Sock.RemoteEndPoint);
+                    logger.DebugFormat("Client {0}, disconnected", client.RemoteEndPoint);
                     client.Close();
                     return;
                 }
@@ -236,7 +243,7 @@ namespace Ixdalin.Vms.Server.PosBridge
                     // Send returnCode as answer if necessary
                     byte[] byDataCode1 = Encoding.ASCII.GetBytes(SEND_RETURNCODE1);
                     client.Sock.Send(byDataCode1, byDataCode1.Length, SocketFlags.None);
-                    EndPoint clientPoint = client.Sock.RemoteEndPoint;
+                    EndPoint clientPoint = client.RemoteEndPoint;
                     logger.DebugFormat("OnreceivedData() - {0}: {1}", clientPoint, message);
 
                     // inform the receiver
