@@ -16,17 +16,17 @@ namespace Ixdalin.Core.Remote
 			FolderCreationFailed = 2
 		}
 
-		LicFilesImportException.ExceptionState reason;
+		ExceptionState reason;
 
 		/// <summary>
 		/// The message is the same for every reason, and only Reason tells the causes apart.
 		/// </summary>
-		public LicFilesImportException(LicFilesImportException.ExceptionState reason):base("Couldn't retrieve lic file folder") {
+		public LicFilesImportException(ExceptionState reason):base("Couldn't retrieve lic file folder") {
 			this.reason = reason;
 		}
 
 		protected LicFilesImportException(SerializationInfo info, StreamingContext ctxt):base(info, ctxt) {
-			this.reason = (LicFilesImportException.ExceptionState)info.GetInt32("reason");
+			this.reason = (ExceptionState)info.GetInt32("reason");
 		}
 
 		public override void GetObjectData(SerializationInfo info, StreamingContext context) {
@@ -36,7 +36,7 @@ namespace Ixdalin.Core.Remote
 			info.AddValue("reason", this.reason);
 		}
 
-		public LicFilesImportException.ExceptionState Reason {
+		public ExceptionState Reason {
 			get { return this.reason; }
 		}
 
