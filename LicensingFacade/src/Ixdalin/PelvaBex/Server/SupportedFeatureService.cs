@@ -273,7 +273,7 @@ namespace Ixdalin.PelvaBex.Server
         private static void DumpLicStats(ArrayList licStats)
         {
             // Writes to the "ESN_Ecil" logger, not to the class-wide logger.
-            ILog logfile = LogManager.GetLogger("ESN_Ecil");
+            ILog logfile = LogManager.GetLogger(LOG_NAME);
             logfile.Debug("List of known Lics:");
             foreach (ActivationInfo activationInfo in licStats)
             {
