@@ -41,11 +41,11 @@ namespace Ixdalin.Vms.Server.PosBridge
             {
                 try
                 {
-                    // set the "this" object as the async state to get it in OnreceivedData()
-                    AsyncCallback recieve = new AsyncCallback(app.OnreceivedData);
+                    // set the "this" object as the async state to get it in OnReceivedData()
+                    AsyncCallback receive = new AsyncCallback(app.OnReceivedData);
                     m_sock.BeginReceive(
                         this.m_byBuff, 0, this.m_byBuff.Length,
-                        SocketFlags.None, recieve, this);
+                        SocketFlags.None, receive, this);
                 }
                 catch (Exception e)
                 {
@@ -54,8 +54,8 @@ namespace Ixdalin.Vms.Server.PosBridge
                 }
             }
 
-            // method to call in OnreceivedData() to receive
-            public int GetreceivedData(IAsyncResult ar)
+            // method to call in OnReceivedData() to receive
+            public int GetReceivedData(IAsyncResult ar)
             {
                 int nBytesRec = 0;
                 try
@@ -221,14 +221,14 @@ namespace Ixdalin.Vms.Server.PosBridge
         }
 
         // the method invoked by the delegate when we have new data
-        private void OnreceivedData(IAsyncResult ar)
+        private void OnReceivedData(IAsyncResult ar)
         {
             // get the connection.......
             SocketClient client = (SocketClient)ar.AsyncState;
 
             try
             {
-                int receivedBytes = client.GetreceivedData(ar);
+                int receivedBytes = client.GetReceivedData(ar);
                 if (receivedBytes < 1)
                 {
                     logger.DebugFormat("Client {0}, disconnected", client.RemoteEndPoint);
