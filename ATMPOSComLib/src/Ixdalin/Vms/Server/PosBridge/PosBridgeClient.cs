@@ -260,7 +260,7 @@ namespace Ixdalin.Vms.Server.PosBridge
            }
         }
 
-        private void InititializeBridgeInNewThread()
+        private void InitializeBridgeInNewThread()
         {
             ThreadStart startInitializeBridge = new ThreadStart(InitializeBridge);
 
@@ -387,7 +387,7 @@ namespace Ixdalin.Vms.Server.PosBridge
             }
             else
             { 
-                InititializeBridgeInNewThread();
+                InitializeBridgeInNewThread();
             }
         }
     }
