@@ -63,9 +63,9 @@ namespace Ixdalin.Vms.Server.PosBridge
                 return false;
             }
 
-            string seachString = fullmessage.Substring(0, "returnCode=1".Length);
+            string searchString = fullmessage.Substring(0, "returnCode=1".Length);
 
-            if (seachString.Equals("returnCode=1"))
+            if (searchString.Equals("returnCode=1"))
             {
                 return true;
             }
