@@ -48,8 +48,7 @@ namespace Ixdalin.Vms.Server.PosBridge
 
             if (!portString.Equals(string.Empty))
             {
-                int port = Int32.Parse(portString);
-                return port;
+                return Int32.Parse(portString);
             }
 
             return -1;
@@ -80,8 +79,7 @@ namespace Ixdalin.Vms.Server.PosBridge
                                                 PosBridgeParser.RECEIVE_DATA);
             if (!lengthString.Equals(string.Empty))
             {
-                int length = Int32.Parse(lengthString);
-                return length;
+                return Int32.Parse(lengthString);
             }
 
             return -1;
@@ -126,9 +124,7 @@ namespace Ixdalin.Vms.Server.PosBridge
                 return string.Empty;
             }
 
-            string subMessage = fullmessage.Substring(begin, difference);
-
-            return subMessage;
+            return fullmessage.Substring(begin, difference);
         }
     }
 }
