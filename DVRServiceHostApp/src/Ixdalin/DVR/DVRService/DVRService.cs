@@ -159,7 +159,7 @@ namespace Ixdalin.DVR.DVRService
 
             lock (SyncRoot)
             {
-                IsInitialized();
+                CheckInitialized();
 
                 // The list is emptied before validation. If a request faults partway through, the
                 // session is left with a partial or empty list, while some streams may already
@@ -226,7 +226,7 @@ namespace Ixdalin.DVR.DVRService
 
             lock (SyncRoot)
             {
-                IsInitialized();
+                CheckInitialized();
 
                 var proxy = DVR.Instance.DVRProxy;
                 DatabaseInfo databaseInfo = proxy.ArchiveMgr.GetDatabaseInfo();
@@ -270,7 +270,7 @@ namespace Ixdalin.DVR.DVRService
 
             lock (SyncRoot)
             {
-                IsInitialized();
+                CheckInitialized();
 
                 foreach (SubDeviceService subDevice in subDevices.Values)
                 {

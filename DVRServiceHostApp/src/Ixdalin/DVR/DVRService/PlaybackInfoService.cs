@@ -78,7 +78,7 @@ namespace Ixdalin.DVR.DVRService
         {
             logger.Debug("GetTimeLineInfo()");
 
-            IsInitialized();
+            CheckInitialized();
 
             return Archive.GetTimeLineInfo(from, granularity, itemCount);
         }
@@ -87,7 +87,7 @@ namespace Ixdalin.DVR.DVRService
         {
             logger.Debug("GetNextEvent()");
 
-            IsInitialized();
+            CheckInitialized();
 
             return Archive.GetNextEvent(eventType, referenceTimestamp, out resultTimestamp);
         }
@@ -96,7 +96,7 @@ namespace Ixdalin.DVR.DVRService
         {
             logger.Debug("GetPreviousEvent()");
 
-            IsInitialized();
+            CheckInitialized();
 
             return Archive.GetPreviousEvent(eventType, referenceTimestamp, out resultTimestamp);
         }
@@ -105,7 +105,7 @@ namespace Ixdalin.DVR.DVRService
         {
             logger.Debug("GetPlaybackInfo()");
 
-            IsInitialized();
+            CheckInitialized();
 
             // Reads through the archive manager rather than the cached archive, so it works on the
             // id alone. It still requires Initialize to have passed.
@@ -116,7 +116,7 @@ namespace Ixdalin.DVR.DVRService
         {
             logger.Debug("GetResolutionOfDetectorCells()");
 
-            IsInitialized();
+            CheckInitialized();
 
             // The cast assumes the id names a video input; other sub-device types would fail the
             // cast.

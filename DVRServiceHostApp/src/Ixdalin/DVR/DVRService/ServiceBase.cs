@@ -31,7 +31,7 @@ namespace Ixdalin.DVR.DVRService
         }
         #endregion
 
-        protected void IsInitialized()
+        protected void CheckInitialized()
         {
             if (!initialized)
             {
