@@ -276,7 +276,7 @@ namespace Ixdalin.DVR.DVRService
                 {
                     // Returns null when the sub-device has nothing new, which keeps the result
                     // null on quiet polls.
-                    var subDeviceEvents = subDevice._GetEvents();
+                    var subDeviceEvents = subDevice.TakeEvents();
 
                     if (subDeviceEvents != null)
                     {

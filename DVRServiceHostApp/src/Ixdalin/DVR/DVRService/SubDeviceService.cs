@@ -68,7 +68,7 @@ namespace Ixdalin.DVR.DVRService
             this.logger.Debug("GetEvents()");
 
             CheckTotalTime();
-            return _GetEvents();
+            return TakeEvents();
         }
 
         #endregion
@@ -144,12 +144,12 @@ namespace Ixdalin.DVR.DVRService
             }
         }
 
-        protected virtual void OnSubDeviceChanged(ref SubDeviceInfo SubDeviceInfo)
+        protected virtual void OnSubDeviceChanged(ref SubDeviceInfo subDeviceInfo)
         {
             // nop
         }
 
-        public SubDeviceEvents _GetEvents()
+        public SubDeviceEvents TakeEvents()
         {
             if (this.events == null)
             {
