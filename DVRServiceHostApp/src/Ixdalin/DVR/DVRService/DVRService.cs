@@ -105,7 +105,7 @@ namespace Ixdalin.DVR.DVRService
                 {
                     // Indexing instead of Add means a duplicate id replaces the earlier entry
                     // rather than throwing. The returned info would still list it twice.
-                    subDevices[subDevice.SubDeviceInfo.Id] = (Ixdalin.VideoSDKs.DVR.DVRService.ServiceContracts.ISubDevice)subDevice;
+                    subDevices[subDevice.SubDeviceInfo.Id] = subDevice;
                     dvrInfo.SubDevices.Add(subDevice.SubDeviceInfo);
                 }
             }
@@ -465,14 +465,14 @@ namespace Ixdalin.DVR.DVRService
         {
             device.StartDevice();
 
-            logger.Info(("UPnP Registrar started"));
+            logger.Info("UPnP Registrar started");
         }
 
         public void Stop()
         {
             device.StopDevice();
 
-            logger.Info(("UPnP Registrar stopped"));
+            logger.Info("UPnP Registrar stopped");
         }
 
         /// <summary>
@@ -484,7 +484,7 @@ namespace Ixdalin.DVR.DVRService
         {
             if (deviceVersion.Major > 8 || (deviceVersion.Major == 8 && deviceVersion.Minor > 7))
             {
-                logger.Info(("device: Ixdalin Recording Station"));
+                logger.Info("device: Ixdalin Recording Station");
 
                 // Same root-device parameters in both branches; only the descriptive fields
                 // differ.
@@ -500,7 +500,7 @@ namespace Ixdalin.DVR.DVRService
             }
             else
             {
-                logger.Info(("device: PelvaBex"));
+                logger.Info("device: PelvaBex");
 
                 device = Intel.UPNP.UPnPDevice.CreateRootDevice(1800, 1, "\\");
                 device.FriendlyName = "PelvaBex";
