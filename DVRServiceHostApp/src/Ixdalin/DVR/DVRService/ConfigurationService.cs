@@ -219,7 +219,7 @@ namespace Ixdalin.DVR.DVRService
                     {
                         var status = dynMgr.LogOn(Permission, Password, ClientId, ClientHost);
 
-                        retVal = (status == 0) ? true : false;
+                        retVal = status == ConnectionServerLib.csLogonEnum.csLogonSucceeded;
 
                         dynMgr = null;
                     }
@@ -251,7 +251,7 @@ namespace Ixdalin.DVR.DVRService
                 if (retVal != null)
                 {
                     var status = retVal.LogOn(SuperUser.User, SuperUser.Password, ClientId, ClientHost);
-                    if (status != 0)
+                    if (status != ConnectionServerLib.csLogonEnum.csLogonSucceeded)
                     {
                         retVal = null;
                         _Logger.ErrorFormat("GetConnectionManager - LogOnUser failed! status: {0}", (int)status);
