@@ -322,15 +322,15 @@ namespace Ixdalin.DVR.DVRService
 
         private void ReadChildren(RegistryTree.RegKeyRow keyRow, RegistryKey regkey)
         {
-            foreach (string val in regkey.GetValueNames())
+            foreach (string valueName in regkey.GetValueNames())
             {
-                object value = regkey.GetValue(val, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
-                RegistryValueKind kind = regkey.GetValueKind(val);
-                ((RegistryTree)keyRow.Table.DataSet).RegValue.AddRegValueRow(keyRow, value, kind, val);
+                object value = regkey.GetValue(valueName, null, RegistryValueOptions.DoNotExpandEnvironmentNames);
+                RegistryValueKind kind = regkey.GetValueKind(valueName);
+                ((RegistryTree)keyRow.Table.DataSet).RegValue.AddRegValueRow(keyRow, value, kind, valueName);
             }
-            foreach (string type in regkey.GetSubKeyNames())
+            foreach (string subKeyName in regkey.GetSubKeyNames())
             {
-                using (RegistryKey subKey = regkey.OpenSubKey(type))
+                using (RegistryKey subKey = regkey.OpenSubKey(subKeyName))
                 {
                     var subRow = ((RegistryTree)keyRow.Table.DataSet).RegKey.AddRegKeyRow(subKey.Name, keyRow);
                     ReadChildren(subRow, subKey);
@@ -342,10 +342,10 @@ namespace Ixdalin.DVR.DVRService
         {
             foreach (string keyName in sourceKey.GetSubKeyNames())
             {
-                using (RegistryKey source = destinationKey.CreateSubKey(keyName))
+                using (RegistryKey destinationSubKey = destinationKey.CreateSubKey(keyName))
                 using (RegistryKey sourceSubKey = sourceKey.OpenSubKey(keyName))
                     CopyAllSubkeys(sourceSubKey, 
-                                   source);
+                                   destinationSubKey);
             }
             foreach (string valueName in sourceKey.GetValueNames())
             {
