@@ -205,7 +205,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
          * DVRService.DataContracts.</para>
          * </remarks>
          */
-        private static Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.Metadata GetMetatadata(IInputInfo inputInfo)
+        private static Ixdalin.VideoSDKs.DVR.DVRService.DataContracts.Metadata GetMetadata(IInputInfo inputInfo)
         {
             // Only IInputInfo2 carries metadata; a plain IInputInfo or one with null Data yields
             // null.
@@ -273,7 +273,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                 this.AlarmInputInfo = this.Convert(iinfo);
 
                 // Have we got meta data or not???
-                this.AlarmInputInfo2 = CreateAlarmInputInfo2(AlarmInputInfo, GetMetatadata(iinfo));
+                this.AlarmInputInfo2 = CreateAlarmInputInfo2(AlarmInputInfo, GetMetadata(iinfo));
 
                 // Timing or status change...
                 if ((oldAlarmInputInfo.Status != AlarmInputInfo.Status) || (oldAlarmInputInfo.TimeStamp != this.timestamp))

@@ -15,7 +15,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// Holds the key-frame mode last sent to the control; starts false, matching KeyItemsOnly's
         /// default, so nothing is sent until it changes.
         /// </summary>
-        private bool currentKeyIemsOnly;
+        private bool currentKeyItemsOnly;
 
         internal LiveVideoStream(string name, IVideoCtrl videoCtrl)
             : base(name)
@@ -64,17 +64,17 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                 {
                     // The mode is pushed from the worker thread, only when it differs from the
                     // last value sent, and only while subscribed.
-                    if (currentKeyIemsOnly != KeyItemsOnly)
+                    if (currentKeyItemsOnly != KeyItemsOnly)
                     {
                         // Updated before the capability check, so an unsupported control logs its
                         // warning once per change rather than on every poll.
-                        currentKeyIemsOnly = KeyItemsOnly;
+                        currentKeyItemsOnly = KeyItemsOnly;
                         // Key-frame-only mode needs IVideoCtrl2; plain IVideoCtrl controls keep
                         // delivering all frames.
                         var videoCtrl2 = videoCtrl as IVideoCtrl2;
                         if (videoCtrl2 != null)
                         {
-                            videoCtrl2.IFrameOnly = currentKeyIemsOnly;
+                            videoCtrl2.IFrameOnly = currentKeyItemsOnly;
                         }
                         else
                         {
