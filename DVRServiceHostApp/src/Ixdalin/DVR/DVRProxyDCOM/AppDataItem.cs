@@ -62,14 +62,14 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                         // The row count comes from dimension 0, so a record with 3 fields yields 3
                         // AppDataField entries.
                         int items = fields.GetLength(0);
-                        IAppDataField[] names = new IAppDataField[items];
+                        IAppDataField[] appDataFields = new IAppDataField[items];
                         for (int i = 0; i < items; i++)
                         {
                             string name = (string)fields[i, 0];
                             string value = (string)fields[i, 1];
-                            names[i] = new AppDataField(name, value);
+                            appDataFields[i] = new AppDataField(name, value);
                         }
-                        return names;
+                        return appDataFields;
                     }
                 }
                 // Returns an empty array rather than null when there is no record or no field

@@ -36,8 +36,8 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 
                 for (int index = 0; index < appDataRecords.Length; index++)
                 {
-                    ulong UhrAlarmvon = 0;
-                    ulong UhrAlarmbis = 0;
+                    ulong counterOfStartAlarm = 0;
+                    ulong counterOfEndAlarm = 0;
                     DateTime startTimeOfAlarm;
                     DateTime endTimeOfAlarm;
                    
@@ -46,10 +46,10 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                     // both alarm times.
                     if (appDataRecord != null)
                     {
-                        appDataRecord.GetAlarmTime(out UhrAlarmvon, out UhrAlarmbis);
+                        appDataRecord.GetAlarmTime(out counterOfStartAlarm, out counterOfEndAlarm);
                         
-                        startTimeOfAlarm = Converter.Convert(appDataArchive.GetTimeStamp(UhrAlarmvon));
-                        endTimeOfAlarm = Converter.Convert(appDataArchive.GetTimeStamp(UhrAlarmbis));
+                        startTimeOfAlarm = Converter.Convert(appDataArchive.GetTimeStamp(counterOfStartAlarm));
+                        endTimeOfAlarm = Converter.Convert(appDataArchive.GetTimeStamp(counterOfEndAlarm));
                     
                     }
                     else
@@ -96,16 +96,16 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             if (record != null)
             {
                 AppDataRecord appDataRecord = new AppDataRecord();
-                ulong timeStampOfStartAlarm = 0;
-                ulong timeStampOfEndAlarm = 0;
-                record.GetAlarmTime(out timeStampOfStartAlarm, out timeStampOfEndAlarm);
+                ulong counterOfStartAlarm = 0;
+                ulong counterOfEndAlarm = 0;
+                record.GetAlarmTime(out counterOfStartAlarm, out counterOfEndAlarm);
 
                 appDataRecord.DeviceId = record.DeviceID;
                 appDataRecord.Name = record.RecName;
                 // Alarm times arrive as archive time counters and are turned into timestamps
                 // through the archive.
-                appDataRecord.StartTimeOfAlarm = Converter.Convert(appDataArchive.GetTimeStamp(timeStampOfStartAlarm));
-                appDataRecord.EndTimeOfAlarm = Converter.Convert(appDataArchive.GetTimeStamp(timeStampOfEndAlarm));
+                appDataRecord.StartTimeOfAlarm = Converter.Convert(appDataArchive.GetTimeStamp(counterOfStartAlarm));
+                appDataRecord.EndTimeOfAlarm = Converter.Convert(appDataArchive.GetTimeStamp(counterOfEndAlarm));
 
                 appDataRecord.DeviceTimeStamp = Converter.Convert(record.TimeStamp);
 

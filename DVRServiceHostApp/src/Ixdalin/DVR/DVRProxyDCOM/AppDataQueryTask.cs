@@ -93,17 +93,17 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                     object[,] fields = (object[,])hit.Fields;
 
                     int itemCount = fields.GetLength(0);
-                    AppDataField[] names = new AppDataField[itemCount];
+                    AppDataField[] appDataFields = new AppDataField[itemCount];
                     if (itemCount > 0)
                     {
                         for (int index = 0; index < itemCount; index++)
                         {
                             string name = (string)fields[index, 0];
                             string value = (string)fields[index, 1];
-                            names[index] = new AppDataField(name, value);
+                            appDataFields[index] = new AppDataField(name, value);
                         }
                     }
-                    hit_list[i - lowest] = new AppDataQueryHit(fromTime, toTime, names);
+                    hit_list[i - lowest] = new AppDataQueryHit(fromTime, toTime, appDataFields);
                 }
             }
             IAppDataQueryHit[] hits_ = new IAppDataQueryHit[indexOfLastHit - indexOfFirstHit + 1];

@@ -32,12 +32,12 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 		public bool GetManipulated( out Playback.RecType recType, out DateTime timeStamp )
 		{
 			DBServerLib.enumRecType tmpRecType;
-			ulong fromGMT1;
-			ulong toGMT1;
-			// Only the end of the manipulated range is reported; the start is discarded.
-			authentify.GetManipulated( out tmpRecType, out fromGMT1, out toGMT1 );
+			ulong recordCounter;
+			ulong recordTimeStamp;
+			// Only the time stamp of the manipulated record is reported; its counter is discarded.
+			authentify.GetManipulated( out tmpRecType, out recordCounter, out recordTimeStamp );
 			recType = Converter.Convert( tmpRecType );
-			timeStamp = Converter.Convert( toGMT1 );
+			timeStamp = Converter.Convert( recordTimeStamp );
 			// An undefined record type means no manipulation was found.
 			return recType != Playback.RecType.RecType_Undefined;
 		}

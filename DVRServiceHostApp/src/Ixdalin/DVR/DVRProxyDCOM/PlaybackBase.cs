@@ -100,10 +100,10 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             // so a range built from them stays empty.
             timeStamp = DateTime.MaxValue;
 
-            ulong firstTimeStamp;
-            if (this.archiveBase.GetFirstTimeCounter(out firstTimeStamp) == enumMoveResult.MoveResult_OK)
+            ulong firstTimeCounter;
+            if (this.archiveBase.GetFirstTimeCounter(out firstTimeCounter) == enumMoveResult.MoveResult_OK)
             {
-                timeStamp = Converter.Convert(this.archiveBase.GetTimeStamp(firstTimeStamp));
+                timeStamp = Converter.Convert(this.archiveBase.GetTimeStamp(firstTimeCounter));
                 return true;
             }
 
@@ -114,10 +114,10 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         {
             timeStamp = DateTime.MinValue;
 
-            ulong lastTimeStamp;
-            if (this.archiveBase.GetLastTimeCounter(out lastTimeStamp) == enumMoveResult.MoveResult_OK)
+            ulong lastTimeCounter;
+            if (this.archiveBase.GetLastTimeCounter(out lastTimeCounter) == enumMoveResult.MoveResult_OK)
             {
-                timeStamp = Converter.Convert(this.archiveBase.GetTimeStamp(lastTimeStamp));
+                timeStamp = Converter.Convert(this.archiveBase.GetTimeStamp(lastTimeCounter));
                 return true;
             }
 
