@@ -155,8 +155,6 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                     {
                         for (int index = 0; index < itemCount; index++)
                         {
-                            string name = (string)fields[index, 0];
-                            string value = (string)fields[index, 1];
                             appDataFields[index] = new DataContracts.AppDataField { Name = (string)fields[index, 0], Value = (string)fields[index, 1] };
                         }
                         appDataQueryHit.AppDataFields = appDataFields;

@@ -195,8 +195,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// </summary>
         private void RaiseCancelEvent(System.ComponentModel.CancelEventHandler eventHandler)
         {
-            System.ComponentModel.CancelEventHandler e = eventHandler;
-            if (e != null)
+            if (eventHandler != null)
             {
                 System.ComponentModel.CancelEventArgs ea = new System.ComponentModel.CancelEventArgs();
 
@@ -426,7 +425,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// </summary>
         public void Dispose()
         {
-            ((IDisposable)thread).Dispose();
+            thread.Dispose();
             OnDispose();
         }
 

@@ -351,7 +351,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                     Name = audioInfo.Name,
                     DeviceType = SubDeviceType.AudioInput,
                     Description = "AudioInput",
-                    Status = Converter.Convert((enumAudioStatus)audioInfo.Status),
+                    Status = Converter.Convert(audioInfo.Status),
                     TimeStamp = Converter.Convert(audioInfo.TimeStamp),
                 };
         }
@@ -367,7 +367,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                     Name = inputInfo.Name,
                     DeviceType = SubDeviceType.AlarmInput,
                     Description = Converter.Convert(inputInfo.Type),
-                    Status = Converter.Convert((enumInputStatus)inputInfo.Status),
+                    Status = Converter.Convert(inputInfo.Status),
                     TimeStamp = Converter.Convert(inputInfo.TimeStamp)
                 };
         }
@@ -384,7 +384,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                     DeviceType = SubDeviceType.Relay,
                     Description = "Relay",
                     TimeStamp = Converter.Convert(relayInfo.TimeStamp),
-                    Status = Converter.ConvertToRelayStatus((enumInputStatus)relayInfo.Status),
+                    Status = Converter.ConvertToRelayStatus(relayInfo.Status),
                 };
 
         }

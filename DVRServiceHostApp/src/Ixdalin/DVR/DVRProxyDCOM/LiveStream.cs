@@ -123,7 +123,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             // Set before the thread is disposed so a concurrent SetRequest stops signalling it.
             disposed = true;
 
-            ((IDisposable)thread).Dispose();
+            thread.Dispose();
 
             OnDispose();
         }

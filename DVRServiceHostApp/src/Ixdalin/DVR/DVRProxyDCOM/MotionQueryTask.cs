@@ -72,7 +72,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
 
 			Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.IMotionQueryHit[] array = new Ixdalin.VideoSDKs.DVR.DVRProxy.Playback.IMotionQueryHit[indexOfLastHit - indexOfFirstHit + 1  ];
 			for( int i = 0; i < array.GetLength( 0 ); i++ )
-				array[i] = (IMotionQueryHit)list[i];
+				array[i] = list[i];
 			return array;
 		}
 
