@@ -340,7 +340,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// Prefers IVersionMgr for a four-part version and falls back to the older two-part call,
         /// for example 7.5 giving 7.5 with no build.
         /// </summary>
-        private void GetVersionInfo(ConnectionServerLib.IConnectionMgr    ptr)
+        private void GetVersionInfo(ConnectionServerLib.IConnectionMgr    connectionMgr)
         {
             if(ConnectionState == ConnectionState.ConnectionState_Connecting)
             {
@@ -355,7 +355,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                 {
                     int majorVersion;
                     int minorVersion;
-                    ptr.GetVersionInfo(out majorVersion, out minorVersion);
+                    connectionMgr.GetVersionInfo(out majorVersion, out minorVersion);
                     version = new Version(majorVersion, minorVersion);
                 }
 

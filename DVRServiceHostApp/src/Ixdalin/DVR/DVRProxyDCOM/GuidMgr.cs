@@ -63,7 +63,7 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// </summary>
         private int LoadGuids()
         {
-            int num = 0;
+            int count = 0;
             RegistryKey key = null;
             string[] valueNames;
             try
@@ -85,23 +85,23 @@ namespace Ixdalin.DVR.DVRProxyDCOM
             {
                 // Value names must parse as Int32 and values as Guids; a bad or duplicate entry is
                 // logged and skipped without stopping the rest.
-                foreach (string str in valueNames)
+                foreach (string valueName in valueNames)
                 {
                     try
                     {
-                        Guid guid = new Guid(key.GetValue(str).ToString());
-                        this.dict.Add(Convert.ToInt32(str), guid);
-                        Logger.Instance.DebugFormat("SecId/Guid read from registry: {0}, {1}", str, guid);
-                        num++;
+                        Guid guid = new Guid(key.GetValue(valueName).ToString());
+                        this.dict.Add(Convert.ToInt32(valueName), guid);
+                        Logger.Instance.DebugFormat("SecId/Guid read from registry: {0}, {1}", valueName, guid);
+                        count++;
                     }
-                    catch (Exception exception2)
+                    catch (Exception exception)
                     {
-                        Logger.Instance.WarnFormat("Exception in LoadGuids() {0}", exception2);
+                        Logger.Instance.WarnFormat("Exception in LoadGuids() {0}", exception);
                     }
                 }
             }
             key.Close();
-            return num;
+            return count;
         }
 
         /// <summary>

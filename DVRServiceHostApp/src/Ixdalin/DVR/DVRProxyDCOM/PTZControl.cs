@@ -52,9 +52,9 @@ namespace Ixdalin.DVR.DVRProxyDCOM
                 }
                 this.ptzControlInfo.Prepositions = this.Prepositions;
             }
-            catch (Exception exception2)
+            catch (Exception exception)
             {
-                Logger.Instance.WarnFormat("Exception in ptzControl.GetSavedPosArray() {0}", exception2);
+                Logger.Instance.WarnFormat("Exception in ptzControl.GetSavedPosArray() {0}", exception);
             }
         }
 
@@ -78,12 +78,12 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// </summary>
         public void MoveToPreposition(string preposition)
         {
-            int num;
-            if (!this.prepositions.TryGetValue(preposition, out num))
+            int savedPosId;
+            if (!this.prepositions.TryGetValue(preposition, out savedPosId))
             {
                 throw new ArgumentOutOfRangeException("preposition");
             }
-            this.ptzControl.MoveToSavedPos(num);
+            this.ptzControl.MoveToSavedPos(savedPosId);
         }
 
         /// <summary>
@@ -91,12 +91,12 @@ namespace Ixdalin.DVR.DVRProxyDCOM
         /// </summary>
         public void SendCommand(string command)
         {
-            int num;
-            if (!this.commands.TryGetValue(command, out num))
+            int commandId;
+            if (!this.commands.TryGetValue(command, out commandId))
             {
                 throw new ArgumentOutOfRangeException("command");
             }
-            this.ptzControl.CallCommand(num);
+            this.ptzControl.CallCommand(commandId);
         }
 
         public void Zoom(int zoomSpeed)
