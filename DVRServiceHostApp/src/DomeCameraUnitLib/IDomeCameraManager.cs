@@ -10,8 +10,8 @@ namespace DomeCameraUnitLib
     public interface IDomeCameraManager
     {
         /// <summary>
-        /// The second argument keeps its generated name as it stands; its meaning is not given
-        /// here.
+        /// The second argument is unnamed in the type library and carries the name MIDL generated
+        /// for it; the proxy passes 0.
         /// </summary>
         [global::System.Runtime.InteropServices.DispIdAttribute(1)]
         [return: global::System.Runtime.InteropServices.MarshalAsAttribute(global::System.Runtime.InteropServices.UnmanagedType.Interface)]
