@@ -12,7 +12,7 @@ namespace Ixdalin.Vms.Server.PosBridge
         internal class SocketClient
         {
             private Socket m_sock;                 // Connection to client
-            private EndPoint m_RemoteEndPoint;     // Client's address, kept while the socket is connected
+            private EndPoint m_RemoteEndPoint;     // Client's address, read when it connects
             private ILog logger;
             private byte[] m_byBuff = new byte[8192]; // Receive data buffer
             private StringBuilder m_Data = new StringBuilder();
